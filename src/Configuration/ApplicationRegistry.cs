@@ -40,7 +40,9 @@ namespace DWLManager.Configuration
 
         public static bool IsKeyExists()
         {
-            return !(GetValue<string>("VeldaRia Download Manager", null) == null);
+            // True once the Settings key exists, which any stored setting creates.
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyName.Substring(KeyName.IndexOf('\\') + 1)))
+                return key != null;
         }
 
         public static string KeyName

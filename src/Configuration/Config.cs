@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -131,7 +132,7 @@ namespace DWLManager.Configuration
                         LogName = attribute.LongName,
                         Instance = (ComponentModel.Options)Activator.CreateInstance(type),
                         Hidden = attribute.Hidden,
-                        Id = type.GUID
+                        Id = KeyOf(type)
                     });
 
             return (attribute != null);
@@ -139,7 +140,7 @@ namespace DWLManager.Configuration
 
         public static T Query<T>() where T : ComponentModel.Options, new ()
         {
-            return (T) Query(typeof (T).GUID);
+            return (T) Query(KeyOf(typeof (T)));
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -173,6 +174,19 @@ namespace DWLManager.Configuration
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The key of an option group. Mono gives every type without a Guid attribute the empty
+        /// GUID, so there the key is made from the type's full name.
+        /// </summary>
+        internal static Guid KeyOf(Type type)
+        {
+            if (type.GUID != Guid.Empty)
+                return type.GUID;
+
+            using (MD5 md5 = MD5.Create())
+                return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(type.FullName)));
         }
 
         public static DirectoryInfo InitializeDefaultDirectory()

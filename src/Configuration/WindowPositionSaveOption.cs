@@ -23,6 +23,11 @@ namespace DWLManager.Configuration
         /// Indicates the value is 'WindowsControlled'.
         /// </summary>
         [EnumName("WindowPositionSaveOption.WindowsControlled")]
-        WindowsControlled = 2
+        WindowsControlled = 2,
+
+        /// <summary>
+        /// The same as 'Save': the last known position is restored.
+        /// </summary>
+        DefaultToLastKnown = Save
     }
 }

@@ -29,6 +29,11 @@ namespace DWLManager.Configuration
         /// Indicates the value is 'Always'.
         /// </summary>
         [EnumName("WindowStateSaveOption.Always")]
-        Always = 3
+        Always = 3,
+
+        /// <summary>
+        /// The same as 'OnlyMaximized': a minimized window is stored as normal.
+        /// </summary>
+        DefaultToMaximized = OnlyMaximized
     }
 }

@@ -107,8 +107,8 @@ namespace DWLManager.Logging
 		public void AddEntry(LogEntryType type, string message, params object[] args)
 		{
 			// The message is looked up as a resource key before formatting, so args apply to the
-			// localized text.
-			LogEntry e = new LogEntry(type, string.Format(StringTable.GetString(message), args));
+			// localized text. Without args it is not formatted, so braces in a text stay as they are.
+			LogEntry e = new LogEntry(type, StringTable.GetString(message, args));
 			AddEntry(e);
 		}
 		

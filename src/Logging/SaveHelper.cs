@@ -100,20 +100,20 @@ namespace DWLManager.Logging
 					StringTable.GetString("Log.Time"), 
 					StringTable.GetString("Log.Message"));
 			else if (tr == null && finish)
-				sb.Append("</table></body></html>");
+				sb.Append(lastLong ? "</td></tr></table></body></html>" : "</table></body></html>");
 			else
 			{
 				string number = tr.Cells[0].Value as string;
 				string message = (tr.Cells[3].Value as string).TrimStart();
 				
 				// A row with an empty number continues the previous message. The first such row
-				// opens a cell with three empty columns before it, and later ones append to that
+				// opens a row with three empty columns and a cell, and later ones append to that
 				// same cell. For example, rows "5", "", "" produce one table row followed by one
 				// cell holding two lines.
 				if (string.IsNullOrEmpty(number) && !lastLong)
 				{
 					lastLong = true;
-					sb.AppendFormat("<td colspan=3>&nbsp;</td><td>{0}<br>\r\n", message);
+					sb.AppendFormat("<tr><td colspan=3>&nbsp;</td><td>{0}<br>\r\n", message);
 				}
 				else if (string.IsNullOrEmpty(number) && lastLong)
 					sb.AppendFormat("{0}<br>", message);

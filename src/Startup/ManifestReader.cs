@@ -67,7 +67,7 @@ namespace DWLManager.Startup
                 // finds nothing.
                 Type type = Type.GetType(reader.GetAttribute("Options"));
                 Config.Register(type);
-                Options options = Config.Query(type.GUID);
+                Options options = Config.Query(Config.KeyOf(type));
 
                 // The provider type needs a public parameterless constructor and must implement
                 // IDownloadProvider, or the cast throws.

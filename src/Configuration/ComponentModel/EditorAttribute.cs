@@ -20,8 +20,8 @@ namespace DWLManager.Configuration.ComponentModel
         /// </summary>
         public EditorAttribute(string displayName)
         {
-            // This only sets DisplayName; Editor keeps its default of OptionalLabel, the first
-            // enum member, unless it is set by name.
+            // This only sets DisplayName; Editor keeps its default of Default, the first enum
+            // member, unless it is set by name.
             DisplayName = displayName;
         }
 
@@ -44,25 +44,25 @@ namespace DWLManager.Configuration.ComponentModel
         public PropertyEditor Editor { get; set; }
 
         /// <summary>
-        /// Used when the Editor type is PropertyEditor.Control. (Layout) Gets or sets a value indicating whether [col span]. A value indicating whether the control should occupy 2 columns in a table (defualt is 1)
+        /// Used when the Editor type is PropertyEditor.Custom. (Layout) Gets or sets a value indicating whether [col span]. A value indicating whether the control should occupy 2 columns in a table (defualt is 1)
         /// </summary>
         /// <value><c>true</c> if [col span]; otherwise, <c>false</c>.</value>
         public bool ColSpan { get; set; }
 
         /// <summary>
-        /// Used when the Editor type is PropertyEditor.Control. Gets or sets the type of the control to use
+        /// Used when the Editor type is PropertyEditor.Custom. Gets or sets the type of the control to use
         /// </summary>
         /// <value>The type of the control.</value>
         public Type ControlType { get; set; }
 
         /// <summary>
-        /// Used when the Editor type is PropertyEditor.Control or PropertyEditor.RadioButton. (Layout) Gets or sets the height of the control/radio button list.
+        /// Used when the Editor type is PropertyEditor.Custom. (Layout) Gets or sets the height of the control/radio button list.
         /// </summary>
         /// <value>The height.</value>
         public int Height { get; set; }
 
         /// <summary>
-        /// Used when the Editor type is PropertyEditor.Control. (Layout) Gets or sets a value indicating whether [to skip the label]
+        /// Used when the Editor type is PropertyEditor.Custom. (Layout) Gets or sets a value indicating whether [to skip the label]
         /// </summary>
         /// <value><c>true</c> if [skip label]; otherwise, <c>false</c>.</value>
         public bool SkipLabel { get; set; }
@@ -84,29 +84,6 @@ namespace DWLManager.Configuration.ComponentModel
         /// </summary>
         /// <value>The type of the validation function.</value>
         public Type ValidationFunction { get; set; }
-    }
-
-    /// <summary>
-    /// PropertyEditor defines the types of editor controls shown on the options view
-    /// </summary>
-    public enum PropertyEditor
-    {
-        /// <summary>
-        /// The members take implicit values from 0 upward, so OptionalLabel is 0 and is the value
-        /// of any PropertyEditor left unset. Inserting or reordering members shifts every later
-        /// value and changes how stored numbers are read.
-        /// </summary>
-        OptionalLabel,
-        Text,
-        Number,
-        CheckBox,
-        DropDownList,
-        RadioButtonList,
-        Button,
-        RadioButton,
-        TextArea,
-        nUpDown,
-        Control
     }
 
     /// <summary>

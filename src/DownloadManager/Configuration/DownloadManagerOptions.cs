@@ -379,4 +379,236 @@ namespace DWLManager.DownloadManager.Configuration
     }
 
     #endregion
+
+    #region Queue and process values
+
+    /// <summary>
+    /// A count from one to ten; the value is the number.
+    /// </summary>
+    public enum IntRange
+    {
+        /// <summary>
+        /// Indicates the value is 'N1'.
+        /// </summary>
+        [EnumName("IntRange.N1")]
+        N1 = 1,
+
+        /// <summary>
+        /// Indicates the value is 'N2'.
+        /// </summary>
+        [EnumName("IntRange.N2")]
+        N2 = 2,
+
+        /// <summary>
+        /// Indicates the value is 'N3'.
+        /// </summary>
+        [EnumName("IntRange.N3")]
+        N3 = 3,
+
+        /// <summary>
+        /// Indicates the value is 'N4'.
+        /// </summary>
+        [EnumName("IntRange.N4")]
+        N4 = 4,
+
+        /// <summary>
+        /// Indicates the value is 'N5'.
+        /// </summary>
+        [EnumName("IntRange.N5")]
+        N5 = 5,
+
+        /// <summary>
+        /// Indicates the value is 'N6'.
+        /// </summary>
+        [EnumName("IntRange.N6")]
+        N6 = 6,
+
+        /// <summary>
+        /// Indicates the value is 'N7'.
+        /// </summary>
+        [EnumName("IntRange.N7")]
+        N7 = 7,
+
+        /// <summary>
+        /// Indicates the value is 'N8'.
+        /// </summary>
+        [EnumName("IntRange.N8")]
+        N8 = 8,
+
+        /// <summary>
+        /// Indicates the value is 'N9'.
+        /// </summary>
+        [EnumName("IntRange.N9")]
+        N9 = 9,
+
+        /// <summary>
+        /// Indicates the value is 'N10'.
+        /// </summary>
+        [EnumName("IntRange.N10")]
+        N10 = 10
+    }
+
+    /// <summary>
+    /// The wait before a failed connection is tried again, in milliseconds.
+    /// </summary>
+    public enum RetryTime
+    {
+        /// <summary>
+        /// Indicates the value is 'Sec1'.
+        /// </summary>
+        [EnumName("RetryTime.Sec1")]
+        Sec1 = 1000,
+
+        /// <summary>
+        /// Indicates the value is 'Sec3'.
+        /// </summary>
+        [EnumName("RetryTime.Sec3")]
+        Sec3 = 3000,
+
+        /// <summary>
+        /// Indicates the value is 'Sec5'.
+        /// </summary>
+        [EnumName("RetryTime.Sec5")]
+        Sec5 = 5000,
+
+        /// <summary>
+        /// Indicates the value is 'Sec10'.
+        /// </summary>
+        [EnumName("RetryTime.Sec10")]
+        Sec10 = 10000,
+
+        /// <summary>
+        /// Indicates the value is 'Sec30'.
+        /// </summary>
+        [EnumName("RetryTime.Sec30")]
+        Sec30 = 30000,
+
+        /// <summary>
+        /// Indicates the value is 'Min1'.
+        /// </summary>
+        [EnumName("RetryTime.Min1")]
+        Min1 = 60000
+    }
+
+    /// <summary>
+    /// The share of the line downloads use, as bytes per second for all of them; None and Extreme set no limit.
+    /// </summary>
+    public enum TrafficUsage
+    {
+        /// <summary>
+        /// Indicates the value is 'None'.
+        /// </summary>
+        [EnumName("TrafficUsage.None")]
+        None = 0,
+
+        /// <summary>
+        /// Indicates the value is 'Minimum'.
+        /// </summary>
+        [EnumName("TrafficUsage.Minimum")]
+        Minimum = 131072,
+
+        /// <summary>
+        /// Indicates the value is 'Low'.
+        /// </summary>
+        [EnumName("TrafficUsage.Low")]
+        Low = 262144,
+
+        /// <summary>
+        /// Indicates the value is 'BelowAverage'.
+        /// </summary>
+        [EnumName("TrafficUsage.BelowAverage")]
+        BelowAverage = 524288,
+
+        /// <summary>
+        /// Indicates the value is 'Average'.
+        /// </summary>
+        [EnumName("TrafficUsage.Average")]
+        Average = 1048576,
+
+        /// <summary>
+        /// Indicates the value is 'AboveAverage'.
+        /// </summary>
+        [EnumName("TrafficUsage.AboveAverage")]
+        AboveAverage = 2097152,
+
+        /// <summary>
+        /// Indicates the value is 'High'.
+        /// </summary>
+        [EnumName("TrafficUsage.High")]
+        High = 4194304,
+
+        /// <summary>
+        /// Indicates the value is 'Full'.
+        /// </summary>
+        [EnumName("TrafficUsage.Full")]
+        Full = 8388608,
+
+        /// <summary>
+        /// Indicates the value is 'Extreme'.
+        /// </summary>
+        [EnumName("TrafficUsage.Extreme")]
+        Extreme = 2147483647
+    }
+
+    /// <summary>
+    /// Which stopped downloads have their file removed.
+    /// </summary>
+    public enum RemoveFileCondition
+    {
+        /// <summary>
+        /// Indicates the value is 'None'.
+        /// </summary>
+        [EnumName("RemoveFileCondition.None")]
+        None = 0,
+
+        /// <summary>
+        /// Indicates the value is 'AbortedOnly'.
+        /// </summary>
+        [EnumName("RemoveFileCondition.AbortedOnly")]
+        AbortedOnly = 1,
+
+        /// <summary>
+        /// Indicates the value is 'FailedOnly'.
+        /// </summary>
+        [EnumName("RemoveFileCondition.FailedOnly")]
+        FailedOnly = 2,
+
+        /// <summary>
+        /// Indicates the value is 'FailedAborted'.
+        /// </summary>
+        [EnumName("RemoveFileCondition.FailedAborted")]
+        FailedAborted = 3
+    }
+
+    /// <summary>
+    /// Certificate errors that fail a request; the values are those of SslPolicyErrors.
+    /// </summary>
+    [System.Flags]
+    public enum CertificateErrors
+    {
+        /// <summary>
+        /// Indicates the value is 'None'.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Indicates the value is 'RemoteCertificateNotAvailable'.
+        /// </summary>
+        [EnumName("CertificateErrors.RemoteCertificateNotAvailable")]
+        RemoteCertificateNotAvailable = 1,
+
+        /// <summary>
+        /// Indicates the value is 'RemoteCertificateNameMismatch'.
+        /// </summary>
+        [EnumName("CertificateErrors.RemoteCertificateNameMismatch")]
+        RemoteCertificateNameMismatch = 2,
+
+        /// <summary>
+        /// Indicates the value is 'RemoteCertificateChainErrors'.
+        /// </summary>
+        [EnumName("CertificateErrors.RemoteCertificateChainErrors")]
+        RemoteCertificateChainErrors = 4
+    }
+
+    #endregion
 }

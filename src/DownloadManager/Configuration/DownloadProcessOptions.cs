@@ -68,11 +68,11 @@ namespace DWLManager.DownloadManager.Configuration
                         if (string.IsNullOrEmpty(_downloadPath))
                         {
                             var directory = Config.GetDefaultDirectory();
-                            // Takes the first subdirectory of the default directory. This throws
-                            // if there is none, and it runs before EnsureExists.
-                            _downloadPath = directory.GetDirectories()[0].FullName;
-
+                            // EnsureExists creates the directory with its Downloads subdirectory
+                            // first, so there is a first subdirectory to take.
                             Config.EnsureExists(directory);
+
+                            _downloadPath = directory.GetDirectories()[0].FullName;
                         }
                 return _downloadPath;
             }

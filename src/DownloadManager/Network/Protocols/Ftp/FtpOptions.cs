@@ -1,6 +1,5 @@
 using DWLManager.Configuration.ComponentModel;
 using DWLManager.Core.Network;
-using System.ComponentModel;
 
 namespace DWLManager.DownloadManager.Network.Protocols.Ftp
 {

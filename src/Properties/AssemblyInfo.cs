@@ -1,0 +1,14 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+[assembly: AssemblyTitle("VeldaRia Download Manager")]
+[assembly: AssemblyProduct("VeldaRia Download Manager")]
+[assembly: AssemblyCompany("VeldaRia")]
+[assembly: ComVisible(false)]
+
+// The version comes from VersionData, so the About dialog and the file agree.
+[assembly: AssemblyVersion(VersionData.Version)]
+[assembly: AssemblyFileVersion(VersionData.Version)]
+
+[assembly: InternalsVisibleTo("Tests")]

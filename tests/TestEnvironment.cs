@@ -1,0 +1,47 @@
+using DWLManager.Configuration;
+using DWLManager.DownloadManager.Activity;
+using DWLManager.DownloadManager.Configuration;
+using DWLManager.DownloadManager.Network.ObjectModel;
+using DWLManager.DownloadManager.Network.Protocols.Http;
+using DWLManager.FtpManager.Configuration;
+using DWLManager.Integration;
+using DWLManager.Logging.Configuration;
+using DWLManager.Workspace.Configuration;
+
+namespace DWLManager.Tests
+{
+    /// <summary>
+    /// Registers the option groups in the order the program does, once per application domain. A
+    /// settings file that cannot be read keeps the defaults instead of asking for a folder.
+    /// </summary>
+    internal static class TestEnvironment
+    {
+        private static bool registered;
+
+        public static void Register()
+        {
+            lock (typeof(TestEnvironment))
+            {
+                if (registered)
+                    return;
+                registered = true;
+
+                Config.OnLoadErrorAction = OnLoadErrorAction.LoadDefaultConfig;
+                Config.Register<WorkspaceOptions>();
+                Config.Register<RecoveryOptions>();
+                Config.Register<LogOptions>();
+                Config.Register<IntegrationOptions>();
+                Config.Register<DownloadManagerDisplayOptions>();
+                Config.Register<NotificationOptions>();
+                Config.Register<ActiveDownloadsOptions>();
+                Config.Register<QueueManagerOptions>();
+                Config.Register<DownloadProcessOptions>();
+                Config.Register<ProxyOptions>();
+                Config.Register<HttpOptions>();
+                Config.Register<FtpManagerOptions>();
+                Config.Register<ExplorerHistoryOptions>();
+                Config.Initialize();
+            }
+        }
+    }
+}
