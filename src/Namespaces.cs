@@ -6,3 +6,14 @@ namespace DWLManager.Shared { }
 namespace DWLManager.FtpManager.Network { }
 namespace DWLManager.Workspace.ConnectionProvider.Raw { }
 namespace DWLManager.DownloadManager.Downloading { }
+namespace DWLManager.DownloadManager.Connection { }
+namespace DWLManager.DownloadManager.Logging { }
+namespace DWLManager.DownloadManager.Network.Connection.Http.Monitoring { }
+namespace DWLManager.Net { }
+namespace DWLManager.HostManager.Configuration.Services { }
+namespace DWLManager.Threading { }
+namespace DWLManager.Converters { }
+namespace DWLManager.Core.Misc { }
+namespace DWLManager.Core.Serializer { }
+namespace DWLManager.DownloadManager.Presentation { }
+namespace DWLManager.Workspace.ComponentModel { }

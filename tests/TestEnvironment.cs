@@ -2,16 +2,18 @@ using DWLManager.Configuration;
 using DWLManager.DownloadManager.Activity;
 using DWLManager.DownloadManager.Configuration;
 using DWLManager.DownloadManager.Network.ObjectModel;
-using DWLManager.DownloadManager.Network.Protocols.Http;
 using DWLManager.FtpManager.Configuration;
 using DWLManager.Integration;
 using DWLManager.Logging.Configuration;
+using DWLManager.Startup;
 using DWLManager.Workspace.Configuration;
+using System.Xml;
 
 namespace DWLManager.Tests
 {
     /// <summary>
-    /// Registers the option groups in the order the program does, once per application domain. A
+    /// Registers the option groups and reads the built-in manifest in the order the program
+    /// does, once per application domain. A
     /// settings file that cannot be read keeps the defaults instead of asking for a folder.
     /// </summary>
     internal static class TestEnvironment
@@ -37,9 +39,12 @@ namespace DWLManager.Tests
                 Config.Register<QueueManagerOptions>();
                 Config.Register<DownloadProcessOptions>();
                 Config.Register<ProxyOptions>();
-                Config.Register<HttpOptions>();
+                using (var stream = typeof(ManifestReader).Assembly.GetManifestResourceStream("DWLManager.Startup.Resources.Manifest.xml"))
+                using (var reader = XmlReader.Create(stream))
+                    new ManifestReader().Read(reader);
                 Config.Register<FtpManagerOptions>();
                 Config.Register<ExplorerHistoryOptions>();
+                Config.Register<HostManagerOptions>();
                 Config.Initialize();
             }
         }

@@ -56,7 +56,7 @@ namespace DWLManager.DownloadManager
                         // The download count is taken before toStart is counted, so at most one
                         // new download starts per tick, and only while fewer than MaximumDownloads
                         // are active.
-                        if (Statistics.ActiveDownloadsAll < queueOptions.MaximumDownloads && toStart != null)
+                        if (Statistics.ActiveDownloadsAll < (int)queueOptions.MaximumDownloads && toStart != null)
                         {
                             toStart.Start();
                             // The started process is counted now so the connection step below sees
@@ -96,14 +96,8 @@ namespace DWLManager.DownloadManager
         {
             var process = new T();
             process.Initialize(key, properties, log, indicator, new DiskFileSystem());
-            process.StatusChanged += delegate
-            {
-                ProcessStatusChanged(process);
-            };
-            process.Properties.GeneralOptions.TagChanged += delegate
-            {
-                OnDownloadTagChanged(new DownloadEventArgs(key, process.Properties));
-            };
+            process.StatusChanged += OnProcessStatusChanged;
+            process.Properties.GeneralOptions.TagChanged += OnProcessTagChanged;
             Queue.Add(key, process);
             // Position is 1-based and the new entry goes last. With three entries already queued,
             // the new one gets 4. A duplicate key makes Dictionary.Add throw before this line,
@@ -116,14 +110,8 @@ namespace DWLManager.DownloadManager
         public void RemoveDownload(Guid key)
         {
             var process = Queue[key];
-            process.StatusChanged -= delegate
-            {
-                ProcessStatusChanged(process);
-            };
-            process.Properties.GeneralOptions.TagChanged += delegate
-            {
-                OnDownloadTagChanged(new DownloadEventArgs(key, process.Properties));
-            };
+            process.StatusChanged -= OnProcessStatusChanged;
+            process.Properties.GeneralOptions.TagChanged -= OnProcessTagChanged;
             // Only processes that are Started or still Default are aborted. Finished, failed,
             // paused or aborted ones are just dropped from the queue.
             if (process.Status == DownloadStatus.Started || process.Status == DownloadStatus.Default)
@@ -375,6 +363,20 @@ namespace DWLManager.DownloadManager
             {
                 Definition.Save();
             }
+        }
+
+        /// <summary>
+        /// Named handlers, so that RemoveDownload can detach them again.
+        /// </summary>
+        private void OnProcessStatusChanged(object sender, EventArgs e)
+        {
+            ProcessStatusChanged((IDownloadProcess)sender);
+        }
+
+        private void OnProcessTagChanged(object sender, EventArgs e)
+        {
+            var process = Queue.Values.First(p => p.Properties.GeneralOptions == sender);
+            OnDownloadTagChanged(new DownloadEventArgs(process.Key, process.Properties));
         }
 
         /// <summary>

@@ -249,6 +249,14 @@ namespace DWLManager.DownloadManager
             LastUri = uri;
         }
 
+        /// <summary>
+        /// Resyncs the stored input length and keeps the last address.
+        /// </summary>
+        public void ChangeState(string inputValue)
+        {
+            ChangeState(inputValue, LastUri);
+        }
+
         public int LastInputLength { get; private set; }
         public Uri LastUri { get; private set; }
     }

@@ -21,6 +21,11 @@ namespace DWLManager.Core.Network
             return new DataSize(bytes);
         }
 
+        public static explicit operator long(DataSize size)
+        {
+            return size.Bytes;
+        }
+
         public long Bytes { get; private set; }
 
         public float MegaBytes

@@ -71,7 +71,7 @@ namespace DWLManager.DownloadManager.Network
                 {
                     // Only the first certificate per Subscribe is logged; later ones are only
                     // checked for errors.
-                    Log.AddEntry(Logging.LogEntryType.Information, "Downloads.CertificateInformation");
+                    Log.AddEntry(LogEntryType.Information, "Downloads.CertificateInformation");
 
                     // build a string with certificate information
                     var info = new StringBuilder();
@@ -84,14 +84,14 @@ namespace DWLManager.DownloadManager.Network
                     info.AppendFormat(StringTable.GetString("Downloads.CertificateEffective"), cert.GetEffectiveDateString() + Environment.NewLine);
                     info.AppendFormat(StringTable.GetString("Downloads.CertificateExpires"), cert.GetExpirationDateString() + Environment.NewLine);
 
-                    Log.AddEntry(new LogEntry(Logging.LogEntryType.Information, info.ToString(), "Downloads.CertificateLogCategory"));
+                    Log.AddEntry(new LogEntry(LogEntryType.Information, info.ToString(), "Downloads.CertificateLogCategory"));
                 }
 
                 // if we have a certificate error validate if we should continue...
                 if(error != SslPolicyErrors.None)
                 {
                     // log the generated certificate error
-                    Log.AddEntry(Logging.LogEntryType.Error, "Downloads.CertificateError", error.ToString());
+                    Log.AddEntry(LogEntryType.Error, "Downloads.CertificateError", error.ToString());
 
                     // IsAccepted fails only when a flag is both configured in
                     // FailOnCertificateErrors and present in the error. For example, configured
@@ -101,7 +101,7 @@ namespace DWLManager.DownloadManager.Network
                 }
                 else
                 {
-                    Log.AddEntry(Logging.LogEntryType.Success, "Downloads.CertificateValidationSuccess");
+                    Log.AddEntry(LogEntryType.Success, "Downloads.CertificateValidationSuccess");
                 }
             }
             else if(error != SslPolicyErrors.None)

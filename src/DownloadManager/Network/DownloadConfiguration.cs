@@ -65,8 +65,7 @@ namespace DWLManager.DownloadManager.Network
         /// <summary>
         /// Sets the non-public useUnsafeHeaderParsing field on the object returned by the static
         /// internal SettingsSectionInternal.Section. That object is shared, so the setting applies
-        /// across the process. This throws if the type or field does not exist in the running
-        /// framework.
+        /// across the process. Where the field does not exist, as on Mono, nothing is set.
         /// </summary>
         private void SetUseUnsafeHeaderParsing(bool val)
         {
@@ -74,7 +73,7 @@ namespace DWLManager.DownloadManager.Network
             System.Type type = assembly.GetType("System.Net.Configuration.SettingsSectionInternal");
             object obj = type.InvokeMember("Section", BindingFlags.Static | BindingFlags.GetProperty | BindingFlags.NonPublic, null, null, new object[] { });
             var fieldInfo = type.GetField("useUnsafeHeaderParsing", BindingFlags.NonPublic | BindingFlags.Instance);
-            fieldInfo.SetValue(obj, val);
+            fieldInfo?.SetValue(obj, val);
         }
     }
 }

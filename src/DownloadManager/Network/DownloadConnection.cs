@@ -156,6 +156,15 @@ namespace DWLManager.DownloadManager.Network {
         }
 
         /// <summary>
+        /// A failed read is reported as a connection error, so the segment is tried again
+        /// instead of being taken as finished.
+        /// </summary>
+        protected override void OnFailed(Exception ex) {
+            if (this.Active)
+                this.Fail(ex, false);
+        }
+
+        /// <summary>
         /// Reads the next section of data from the remote stream.
         /// </summary>
         private void ProcessSection() {
@@ -163,9 +172,10 @@ namespace DWLManager.DownloadManager.Network {
 
             int read = 0;
 
-            // The read and the result handling are queued as two separate steps, in order.
+            // The read and the result handling are queued as two separate steps, in order. A read
+            // never goes past the end of the segment, since the response may hold more.
             this.BeginInvoke(delegate {
-                read = this.ReadStream(buffer, 0, buffer.Length);
+                read = this.ReadStream(buffer, 0, (int)Math.Min(buffer.Length, this.Segment.Length - this.Segment.Read));
             });
 
             this.BeginInvoke(() => this.ProcessReadResult(read, buffer));
@@ -221,8 +231,7 @@ namespace DWLManager.DownloadManager.Network {
                     this.Process.Indicator.ReportStep(State.BytesRead, read);
                 }
 
-                // Equality is the completion test; a read that passes Length does not end the loop
-                // here.
+                // Equality is the completion test; reads stop at the end of the segment.
                 if (this.Segment.Read == this.Segment.Length) {
                     this.FinilizeConnection();
 

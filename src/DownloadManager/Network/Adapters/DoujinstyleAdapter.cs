@@ -27,6 +27,8 @@ namespace DWLManager.DownloadManager.Network.Adapters
         public AdapterResult Analyze(IConnectionInformation information, IDownloadResponse response)
         {
             HttpCookies cookies = ((HttpHeaders)information).Cookies;
+            // The discovery that follows a restart needs no further one.
+            this.RequiresRestart = false;
 
             if (cookies != null)
             {

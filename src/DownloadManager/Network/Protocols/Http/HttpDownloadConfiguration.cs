@@ -94,9 +94,10 @@ namespace DWLManager.DownloadManager.Network.Protocols.Http
             if (Process.ConnectionInformation != null && Process.ConnectionInformation.SupportRanges &&
                 segment.Offset + segment.Read > 0)
             {
-                // The end value is the absolute end of the segment, not a byte count. For example,
-                // offset 1000, read 200 and length 500 ask for bytes 1200 to 1500.
-                SetRange(request, segment.Offset + segment.Read, segment.Offset + segment.Length);
+                // The end value is the absolute last byte of the segment, since HTTP ranges are
+                // inclusive. For example, offset 1000, read 200 and length 500 ask for bytes 1200
+                // to 1499.
+                SetRange(request, segment.Offset + segment.Read, segment.Offset + segment.Length - 1);
                 if (segment.Read > 0)
                     Process.Log.AddEntry(
                         LogEntryType.Information,
@@ -111,10 +112,8 @@ namespace DWLManager.DownloadManager.Network.Protocols.Http
         {
             HttpWebRequest httpWebRequest = ((HttpDownloadRequest)request).Request;
 
-            // Calls the non-public AddRange overload that takes string bounds, because the public
-            // overloads take only int values and a long offset would not fit.
-            MethodInfo method = typeof(HttpWebRequest).GetMethod("AddRange", BindingFlags.Instance | BindingFlags.NonPublic);
-            method.Invoke(httpWebRequest, new object[] { "bytes", offset.ToString(), length.ToString() });
+            // The public overload with long bounds, which Mono has too.
+            httpWebRequest.AddRange(offset, length);
         }
     }
 }
