@@ -44,7 +44,7 @@ namespace DWLManager.Tests
         /// <summary>
         /// Queues the download and waits until it completes or fails.
         /// </summary>
-        internal static DownloadStatus Run(DownloadProperties properties, RecordingLog log = null, Action<Guid> whileRunning = null)
+        internal static DownloadStatus Run(DownloadProperties properties, RecordingIndicator indicator = null, Action<Guid> whileRunning = null)
         {
             var key = Guid.NewGuid();
             var done = new ManualResetEvent(false);
@@ -54,7 +54,7 @@ namespace DWLManager.Tests
             queue.DownloadFailed += finished;
             try
             {
-                queue.QueueDowload<DownloadProcess>(key, properties, new RecordingIndicator(), log ?? new RecordingLog());
+                queue.QueueDowload<DownloadProcess>(key, properties, indicator ?? new RecordingIndicator(), new RecordingLog());
                 whileRunning?.Invoke(key);
                 Assert.True(done.WaitOne(TimeSpan.FromSeconds(90)), "the download did not end");
                 return queue.QueryStatus(key);
@@ -77,6 +77,160 @@ namespace DWLManager.Tests
 
                 Assert.Equal(DownloadStatus.Finished, Run(download));
                 Assert.Equal(Small, File.ReadAllBytes(Path.Combine(folder, "data.bin")));
+            }
+        }
+
+        [Fact]
+        public void LargeFileIsSplitOverTwoConnections()
+        {
+            byte[] data = Enumerable.Range(0, 3 * 1048576).Select(i => (byte)(i % 251)).ToArray();
+            var options = Config.Query<QueueManagerOptions>();
+            using (var server = new TestServer(c => TestServer.SendFile(c, data, true)))
+            {
+                options.AccelerateFileSize = FileSize.MB1;
+                try
+                {
+                    string folder = NewFolder();
+                    var indicator = new RecordingIndicator();
+
+                    Assert.Equal(DownloadStatus.Finished, Run(NewDownload(server.Url("/big.bin"), folder), indicator));
+                    Assert.Equal(data, File.ReadAllBytes(Path.Combine(folder, "big.bin")));
+                    Assert.Contains(server.Requests, r => r.EndsWith(" bytes=1572864-3145727"));
+                    Assert.Equal(data.Length, indicator.Total);
+                }
+                finally
+                {
+                    options.AccelerateFileSize = FileSize.MB10;
+                }
+            }
+        }
+
+        [Fact]
+        public void PausedDownloadResumesWhereItStopped()
+        {
+            byte[] data = Enumerable.Range(0, 1000000).Select(i => (byte)(i % 253)).ToArray();
+            using (var server = new TestServer(c => TestServer.SendFile(c, data, true, 200000)))
+            {
+                string folder = NewFolder();
+                var indicator = new RecordingIndicator();
+                var queue = QueueManager.Instance;
+
+                var status = Run(NewDownload(server.Url("/slow.bin"), folder), indicator, key =>
+                {
+                    while (indicator.Total < 100000)
+                        Thread.Sleep(50);
+                    queue.PauseDownload(key);
+                    Assert.Equal(DownloadStatus.Paused, queue.QueryStatus(key));
+                    Thread.Sleep(500);
+                    queue.StartDownload(key);
+                });
+
+                Assert.Equal(DownloadStatus.Finished, status);
+                Assert.Equal(data, File.ReadAllBytes(Path.Combine(folder, "slow.bin")));
+                Assert.Contains(server.Requests, r => r.Contains(" bytes=") && !r.Contains(" bytes=0-"));
+            }
+        }
+
+        [Fact]
+        public void FailingServerIsRetriedUntilTheErrorLimit()
+        {
+            int requests = 0;
+            using (var server = new TestServer(c =>
+            {
+                // The first request finds the file; every later one fails.
+                if (Interlocked.Increment(ref requests) == 1)
+                    return TestServer.SendFile(c, Small, false);
+                c.Response.StatusCode = 500;
+                return true;
+            }))
+            {
+                var download = NewDownload(server.Url("/broken.bin"), NewFolder());
+                download.GeneralOptions.ErrorLimit = ErrorLimit.Error10;
+                download.GeneralOptions.RetryTime = RetryTime.Sec1;
+
+                Assert.Equal(DownloadStatus.Failed, Run(download));
+                Assert.Equal(11, requests);
+            }
+        }
+
+        [Fact]
+        public void UnknownSchemeFails()
+        {
+            Assert.Equal(DownloadStatus.Failed, Run(NewDownload(new Uri("foo://host/file.zip"), NewFolder())));
+        }
+
+        [Fact]
+        public void ServerNameComesFromContentDisposition()
+        {
+            using (var server = new TestServer(c =>
+            {
+                c.Response.AddHeader("Content-Disposition", "attachment; filename=\"report.pdf\"");
+                return TestServer.SendFile(c, Small, false);
+            }))
+            {
+                string folder = NewFolder();
+
+                Assert.Equal(DownloadStatus.Finished, Run(NewDownload(server.Url("/get?id=7"), folder)));
+                Assert.Equal(Small, File.ReadAllBytes(Path.Combine(folder, "report.pdf")));
+            }
+        }
+
+        [Fact]
+        public void ExistingFileIsOverwrittenOrKeptBesideANewName()
+        {
+            var options = Config.Query<QueueManagerOptions>();
+            using (var server = new TestServer(c => TestServer.SendFile(c, Small, false)))
+            {
+                try
+                {
+                    string folder = NewFolder();
+                    string existing = Path.Combine(folder, "data.bin");
+
+                    File.WriteAllText(existing, "old");
+                    options.ExistingFileAction = ExistingFileAction.Overwrite;
+                    Assert.Equal(DownloadStatus.Finished, Run(NewDownload(server.Url("/data.bin"), folder)));
+                    Assert.Equal(Small, File.ReadAllBytes(existing));
+
+                    File.WriteAllText(existing, "old");
+                    options.ExistingFileAction = ExistingFileAction.Autogenerate;
+                    Assert.Equal(DownloadStatus.Finished, Run(NewDownload(server.Url("/data.bin"), folder)));
+                    Assert.Equal("old", File.ReadAllText(existing));
+                    Assert.Equal(Small, File.ReadAllBytes(Path.Combine(folder, "data (1).bin")));
+
+                    options.ExistingFileAction = ExistingFileAction.StopDownload;
+                    Assert.Equal(DownloadStatus.Failed, Run(NewDownload(server.Url("/data.bin"), folder)));
+                    Assert.Equal("old", File.ReadAllText(existing));
+                }
+                finally
+                {
+                    options.ExistingFileAction = ExistingFileAction.ShowSelectDialog;
+                }
+            }
+        }
+
+        [Fact]
+        public void RemovedDownloadRaisesNoMoreEvents()
+        {
+            var download = NewDownload(new Uri("foo://host/file.zip"), NewFolder());
+            var queue = QueueManager.Instance;
+            var key = Guid.NewGuid();
+            int events = 0;
+            EventHandler<DownloadEventArgs> count = (o, e) => { if (e.Key == key) events++; };
+            queue.DownloadStopped += count;
+            queue.DownloadTagChanged += count;
+            try
+            {
+                queue.QueueDowload<DownloadProcess>(key, download, new RecordingIndicator(), new RecordingLog());
+                queue.RemoveDownload(key);
+                download.GeneralOptions.DownloadTag = "later";
+
+                Assert.False(queue.IsRegistered(key));
+                Assert.Equal(0, events);
+            }
+            finally
+            {
+                queue.DownloadStopped -= count;
+                queue.DownloadTagChanged -= count;
             }
         }
     }

@@ -45,7 +45,9 @@ namespace DWLManager.DownloadManager.Network.Adapters
 		private AdapterResult InternalAnalyze(HttpHeaders headers, HttpDownloadResponse response)
 		{
 			HttpCookies cookies = headers.Cookies;
-			this.CookieString = cookies?.ToString();
+			// A response without cookies keeps the ones an earlier response set, so they are still
+			// sent with the download.
+			this.CookieString = cookies?.ToString() ?? this.CookieString;
 			// A restart is requested only when the discovery response carried cookies, so the next
 			// request can send them back.
 			this._requiresRestart = cookies?.Count > 0;
