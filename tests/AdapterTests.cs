@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using DWLManager.Core.Network;
+using DWLManager.DownloadManager.Configuration;
 using DWLManager.DownloadManager.Network.ObjectModel;
 using Xunit;
 
@@ -153,6 +154,55 @@ namespace DWLManager.Tests
                 Assert.Equal("default", download.Adapter);
                 Assert.Equal(DownloadStatus.Finished, EngineTests.Run(download));
                 Assert.Equal(Video, File.ReadAllBytes(Path.Combine(folder, "v.flv")));
+            }
+        }
+
+        [Fact]
+        public void RapidshareLogsInOverHttpsWhenTheCertificateIsAccepted()
+        {
+            TestEnvironment.Register();
+            var options = DWLManager.Configuration.Config.Query<QueueManagerOptions>();
+            using (var server = new TunnelServer((string method, string url, System.Collections.Generic.Dictionary<string, string> headers, string body, out int status, out string extra) =>
+            {
+                status = 200;
+                extra = string.Empty;
+                if (url == "https://rapidshare.com/cgi-bin/premium.cgi" && method == "POST" && body.Contains("accountid=ann") && body.Contains("password=pw"))
+                {
+                    extra = "Set-Cookie: enc=XYZ\r\n";
+                    return new byte[0];
+                }
+                string cookie;
+                if (url == "http://rapidshare.com/files/123/set.zip" && headers.TryGetValue("Cookie", out cookie) && cookie.Contains("enc=XYZ"))
+                    return Video;
+                status = 403;
+                return new byte[0];
+            }))
+            {
+                Func<DownloadProperties> newDownload = () =>
+                {
+                    var download = EngineTests.NewDownload(new Uri("http://rapidshare.com/files/123/set.zip"), EngineTests.NewFolder());
+                    download.Proxy.Type = ProxyType.Custom;
+                    download.Proxy.ProxyAddress = "127.0.0.1";
+                    download.Proxy.ProxyPort = server.Port;
+                    download.Credentials = new Credentials("ann", "pw");
+                    return download;
+                };
+
+                // The test certificate is signed by no authority, which fails by default.
+                Assert.Equal(DownloadStatus.Failed, EngineTests.Run(newDownload()));
+
+                var accepted = newDownload();
+                options.FailOnCertificateErrors = 0;
+                try
+                {
+                    Assert.Equal("rapidshare", accepted.Adapter);
+                    Assert.Equal(DownloadStatus.Finished, EngineTests.Run(accepted));
+                    Assert.Equal(Video, File.ReadAllBytes(Path.Combine(accepted.GeneralOptions.DownloadPath, "set.zip")));
+                }
+                finally
+                {
+                    options.FailOnCertificateErrors = CertificateErrors.RemoteCertificateChainErrors | CertificateErrors.RemoteCertificateNameMismatch | CertificateErrors.RemoteCertificateNotAvailable;
+                }
             }
         }
     }
