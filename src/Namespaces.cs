@@ -15,5 +15,9 @@ namespace DWLManager.Threading { }
 namespace DWLManager.Converters { }
 namespace DWLManager.Core.Misc { }
 namespace DWLManager.Core.Serializer { }
-namespace DWLManager.DownloadManager.Presentation { }
-namespace DWLManager.Workspace.ComponentModel { }
+namespace DWLManager.DownloadManager.UserInterface.Controls { }
+namespace DWLManager.DownloadManager.Conversion { }
+namespace DWLManager.DownloadManager.Linking { }
+namespace DWLManager.DownloadManager.Scheduling { }
+namespace DWLManager.Integration.Attributes { }
+namespace DWLManager.Integration.Services { }

@@ -87,6 +87,7 @@ namespace DWLManager.Configuration
             form.ChangeCurrentPage((Page)ApplicationRegistry.GetValue<int>("Form.CurrentPage", (int)Page.DownloadManager));
             form.SplitterDistance = ApplicationRegistry.GetValue<int>("Form.SplitterDistance", form.SplitterDistance);
 			form.LeftPaneSplitterDistance = ApplicationRegistry.GetValue<int>("Form.LeftPaneSplitterDistance", form.LeftPaneSplitterDistance); 
+            LoadGridState(form.LogView, "Form");
 
             // Toolbar
             form.ToolBar.Top = ApplicationRegistry.GetValue<int>("Form.ToolBar.Y", form.ToolBar.Top);

@@ -50,6 +50,10 @@ namespace DWLManager.Startup
             // ProcessCommandLine.
             bool restoreLocation = !StartupProperties.Minimize;
 
+            // Errors no code caught are logged and shown.
+            Application.ThreadException += (o, e) => ProcessError(e.Exception);
+            AppDomain.CurrentDomain.UnhandledException += (o, e) => ProcessError(e.ExceptionObject as Exception);
+
             // The startup path is set before any options are registered.
             ApplicationRegistry.SetStartupPath();
             // These option groups are registered before the manifests are read.

@@ -114,12 +114,13 @@ namespace DWLManager.DownloadManager.Presentation
 
             this.AddPropertyPages(this.CurrentDownload);
 
+            this.BuildLinkList();
+
+            // The list is filled by BuildLinkList, so the first link can be selected only after it.
             if (linksList.Items.Count > 0)
             {
                 linksList.SelectedIndex = 0;
             }
-
-            this.BuildLinkList();
 
             // The designer texts are StringTable keys and are replaced here by their translations.
             this.Text = StringTable.GetString(this.Text);
@@ -488,11 +489,12 @@ namespace DWLManager.DownloadManager.Presentation
 
             foreach (DownloadProperties properties in this.Downloads)
             {
-                // Each download gets its own Credentials instance rather than a shared one. The
-                // current control's Credentials must be non-null.
-                properties.Credentials = new Credentials(
-                    this.PropertyControls[CurrentDownload].Credentials.FullUserName,
-                    this.PropertyControls[CurrentDownload].Credentials.Password);
+                // Each download gets its own Credentials instance rather than a shared one; without
+                // credentials on the current control, none are set.
+                var credentials = this.PropertyControls[CurrentDownload].Credentials;
+                properties.Credentials = credentials == null ? null : new Credentials(
+                    credentials.FullUserName,
+                    credentials.Password);
                 properties.GeneralOptions.DownloadPath =
                     this.PropertyControls[CurrentDownload].DownloadPath;
 

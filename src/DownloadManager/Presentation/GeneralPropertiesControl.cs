@@ -26,9 +26,14 @@ namespace DWLManager.DownloadManager.Presentation
         public GeneralPropertiesControl()
         {
             this.InitializeComponent();
+            // Taken before any error is set: on Mono the error icons join the panel's controls.
+            this.fields = new Control[this.panel.Controls.Count];
+            this.panel.Controls.CopyTo(this.fields, 0);
 
             this.UrlAnalyzer = new UrlAnalyzer(false);
         }
+
+        private readonly Control[] fields;
 
         #endregion Constructors 
 
@@ -43,7 +48,7 @@ namespace DWLManager.DownloadManager.Presentation
         public bool IsValid()
         {
             // Remove error from all objects.
-            foreach (Control control in panel.Controls)
+            foreach (Control control in this.fields)
             {
                 // Markers from an earlier call, and the unknown-protocol marker from
                 // CheckCurrentAdapter, are cleared first. Without this, fields that are now valid
@@ -474,7 +479,7 @@ namespace DWLManager.DownloadManager.Presentation
         /// <value><c>true</c> if active; otherwise, <c>false</c>.</value>
         public bool LimitedMode
         {
-            get { return this.linkTextBox.Enabled; }
+            get { return this.linkTextBox.ReadOnly; }
             set
             {
                 this.userNameTextBox.ReadOnly =

@@ -44,7 +44,7 @@ namespace DWLManager.Startup.Activation
         }
 
         /// <summary>
-        /// Activates the form
+        /// Brings the form forward, also from the tray or a hidden start
         /// </summary>
         public void Activate()
         {
@@ -57,7 +57,7 @@ namespace DWLManager.Startup.Activation
                 Program.Environment.MainForm.Invoke(new MethodInvoker(
                     delegate
                     {
-                        Program.Environment.MainForm.Activate();
+                        Program.Environment.MainForm.DisplayForm();
                     }));
             }
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Windows.Forms;
 using System.Runtime.Remoting;
@@ -50,8 +51,8 @@ namespace DWLManager.Startup.Activation
 
             channel = new IpcChannel(properties, new BinaryClientFormatterSinkProvider(), serverProvider);
             // The secure setting must match the service side for calls across the channel to
-            // succeed.
-            ChannelServices.RegisterChannel(channel, true);
+            // succeed; Mono refuses to secure an IPC channel, so there both sides go unsecured.
+            ChannelServices.RegisterChannel(channel, Type.GetType("Mono.Runtime") == null);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Windows.Forms;
 using System.Runtime.Remoting;
@@ -55,8 +56,9 @@ namespace DWLManager.Startup.Activation
             serverProvider.TypeFilterLevel = TypeFilterLevel.Low;
 
             channel = new IpcChannel(properties, new BinaryClientFormatterSinkProvider(), serverProvider);
-            // The true argument asks for a secured channel.
-            ChannelServices.RegisterChannel(channel, true);
+            // A secured channel is asked for where the runtime has one; Mono refuses to secure an
+            // IPC channel, so there it is registered unsecured.
+            ChannelServices.RegisterChannel(channel, Type.GetType("Mono.Runtime") == null);
 
             // expose an object for remote calls
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(ActivationService), "VeldaRiaDownloadManagerInstance", WellKnownObjectMode.Singleton);
