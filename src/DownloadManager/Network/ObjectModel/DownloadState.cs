@@ -15,9 +15,6 @@ namespace DWLManager.DownloadManager.Network.ObjectModel
     /// </summary>
     public sealed class DownloadState : IDisposable
     {
-        [SaveRule(Rule = SaveRule.Collection, ChildType = typeof (Segment))]
-        public List<Segment> Segments { get; private set; }
-
         public DownloadState()
         {
             Segments = new List<Segment>();
@@ -52,6 +49,10 @@ namespace DWLManager.DownloadManager.Network.ObjectModel
             get { return fl; }
             set { fl = value; }
         }
+
+        // Written after the plain values above, which become attributes of the element.
+        [SaveRule(Rule = SaveRule.Collection, ChildType = typeof (Segment))]
+        public List<Segment> Segments { get; private set; }
 
         internal IVirtualFile File { get; set; }
         #endregion
