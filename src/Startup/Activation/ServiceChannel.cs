@@ -60,8 +60,8 @@ namespace DWLManager.Startup.Activation
             // IPC channel, so there it is registered unsecured.
             ChannelServices.RegisterChannel(channel, Type.GetType("Mono.Runtime") == null);
 
-            // expose an object for remote calls
-            RemotingConfiguration.RegisterWellKnownServiceType(typeof(ActivationService), "VeldaRiaDownloadManagerInstance", WellKnownObjectMode.Singleton);
+            // expose an object for remote calls, under the name ExecutionChannel.DiscoverService asks for
+            RemotingConfiguration.RegisterWellKnownServiceType(typeof(ActivationService), SystemInformation.UserName + "VeldaRiaDownloadManagerInstance", WellKnownObjectMode.Singleton);
         }
     }
 }
