@@ -96,6 +96,117 @@ namespace DWLManager.Tests
                 return string.Join(" ", strip.Items.Cast<ToolStripMenuItem>().Select(i => (i.Enabled ? "E" : "D") + (i.Checked ? "C" : "U")));
             }
 
+            public string Filters(Main main)
+            {
+                var page = (DownloadPage)main.CurrentPage;
+                var queue = DownloadManager.QueueManager.Instance;
+                Configuration.Config.Query<DownloadManager.Configuration.QueueManagerOptions>().SuspendQueue = true;
+                var options = Configuration.Config.Query<DownloadManager.Configuration.DownloadManagerDisplayOptions>();
+                var downloads = new[] { "foo://host/a.zip", "foo://host/b.zip", "foo://host/c.mp3" }
+                    .Select(url => new DownloadProperties { Url = new Uri(url) }).ToArray();
+                downloads[2].GeneralOptions.DownloadTag = "x";
+                page.AddDownloads(downloads, false);
+                var keys = page.AllDownloads.ToArray();
+                queue.PauseDownload(keys.First(k => queue.QueryProperties(k) == downloads[1]));
+                downloads[1].CompletedTime = DateTime.Now.AddDays(-10);
+
+                Func<string> visible = () =>
+                {
+                    page.ApplyFilter();
+                    return string.Join(",", page.DisplayControl.Rows.Cast<DataGridViewRow>().Where(r => r.Visible && keys.Contains((Guid)r.Tag))
+                        .Select(r => queue.QueryProperties((Guid)r.Tag).Url.Segments.Last()));
+                };
+
+                var results = new System.Collections.Generic.List<string> { visible() };
+                options.FilterStatus = DownloadManager.Configuration.FilterStatus.Paused;
+                results.Add(visible());
+                options.FilterStatus = DownloadManager.Configuration.FilterStatus.Default;
+                options.FilterFileType = DownloadManager.Configuration.FileType.Music;
+                results.Add(visible());
+                options.FilterFileType = DownloadManager.Configuration.FileType.All;
+                options.FilterTag = "x";
+                results.Add(visible());
+                options.FilterTag = null;
+                options.FilterTime = DownloadManager.Configuration.TimePeriod.LastWeek;
+                results.Add(visible());
+                options.FilterTime = DownloadManager.Configuration.TimePeriod.All;
+                Configuration.Config.Query<DownloadManager.Configuration.QueueManagerOptions>().SuspendQueue = false;
+                Remove(keys);
+                return string.Join(" ", results);
+            }
+
+            /// <summary>
+            /// Runs share the saved queue, so each removes the downloads it added.
+            /// </summary>
+            private static void Remove(params Guid[] keys)
+            {
+                foreach (var key in keys)
+                    DownloadManager.QueueManager.Instance.RemoveDownload(key);
+            }
+
+            private static void WaitUntil(Func<bool> condition)
+            {
+                var end = DateTime.Now.AddSeconds(60);
+                while (!condition() && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+            }
+
+            private static Guid Download(DownloadPage page, Uri url)
+            {
+                var before = page.AllDownloads.ToArray();
+                page.AddDownloads(new[] { new DownloadProperties { Url = url, NewName = Guid.NewGuid().ToString("N") } }, false);
+                return page.AllDownloads.Except(before).Single();
+            }
+
+            private static bool Ended(Guid key)
+            {
+                var status = DownloadManager.QueueManager.Instance.QueryStatus(key);
+                return status == DownloadStatus.Finished || status == DownloadStatus.Failed;
+            }
+
+            public string Notified(Main main)
+            {
+                var page = (DownloadPage)main.CurrentPage;
+                Func<int> completed = () => Application.OpenForms.OfType<NotificationWindow>()
+                    .Count(w => w.Type == DownloadManager.Configuration.Notifications.DownloadCompleted);
+                using (var server = new TestServer(c => TestServer.SendFile(c, new byte[1000], false)))
+                {
+                    main.Hide();
+                    Guid first = Download(page, server.Url("/one.bin"));
+                    WaitUntil(() => Ended(first) && completed() > 0);
+                    int whileHidden = completed();
+
+                    main.Show();
+                    Guid second = Download(page, server.Url("/two.bin"));
+                    WaitUntil(() => Ended(second));
+                    Thread.Sleep(500);
+                    Application.DoEvents();
+                    Remove(first, second);
+                    return whileHidden + " " + completed();
+                }
+            }
+
+            public string ActivePanels(Main main)
+            {
+                var page = (DownloadPage)main.CurrentPage;
+                Func<int> panels = () => Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Cast<Control>())
+                    .SelectMany(c => c.Controls.Cast<Control>()).OfType<DownloadUserControl>().Count();
+                ActiveDownloadsManager.ShowWindow();
+                using (var server = new TestServer(c => TestServer.SendFile(c, new byte[600000], false, 200000)))
+                {
+                    Guid key = Download(page, server.Url("/slow.bin"));
+                    WaitUntil(() => panels() > 0 || Ended(key));
+                    int running = panels();
+                    WaitUntil(() => Ended(key));
+                    Application.DoEvents();
+                    Remove(key);
+                    return running + " " + panels();
+                }
+            }
+
             public string Queue(Main main)
             {
                 var page = (DownloadPage)main.CurrentPage;
@@ -106,8 +217,10 @@ namespace DWLManager.Tests
                     main.LogView.Columns["Message"].Width = 321;
                     return "saved";
                 }
-                return page.AllDownloads.Count() + " " + DownloadManager.QueueManager.Instance.QueryProperties(page.AllDownloads.First()).Url
+                string result = page.AllDownloads.Count() + " " + DownloadManager.QueueManager.Instance.QueryProperties(page.AllDownloads.First()).Url
                     + " " + main.SplitterDistance + " " + main.LogView.Columns["Message"].Width;
+                Remove(page.AllDownloads.ToArray());
+                return result;
             }
         }
 
@@ -150,6 +263,25 @@ namespace DWLManager.Tests
         {
             Assert.Equal("saved", InNewRun("Queue"));
             Assert.Equal("1 foo://host/kept.zip 300 321", InNewRun("Queue"));
+        }
+
+        [Fact]
+        public void NavigationFiltersHideAndShowRows()
+        {
+            // All, paused only, music only, tagged only, and those not ended over a week ago.
+            Assert.Equal("a.zip,b.zip,c.mp3 b.zip c.mp3 c.mp3 a.zip,c.mp3", InNewRun("Filters"));
+        }
+
+        [Fact]
+        public void CompletedDownloadIsNotifiedOnlyWhileTheWindowIsHidden()
+        {
+            Assert.Equal("1 1", InNewRun("Notified"));
+        }
+
+        [Fact]
+        public void RunningDownloadHasAPanelInTheActiveDownloadsWindow()
+        {
+            Assert.Equal("1 0", InNewRun("ActivePanels"));
         }
     }
 }

@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using DWLManager.Configuration;
 using DWLManager.Configuration.Presentation;
 using DWLManager.DownloadManager;
+using DWLManager.DownloadManager.Configuration;
+using DWLManager.DownloadManager.Network.ObjectModel;
 using DWLManager.DownloadManager.Presentation;
 using DWLManager.Logging;
 using DWLManager.Startup;
@@ -37,6 +39,8 @@ namespace DWLManager.Workspace
         private ContextMenuStrip columnsMenu;
         private NotifyIcon trayIcon;
         private Timer stateTimer;
+        private NotificationManager notifications;
+        private int addedCount;
 
         private IPage currentPage;
 
@@ -199,6 +203,30 @@ namespace DWLManager.Workspace
             }
 
             stateTimer.Start();
+
+            // Subscribed after the saved queue is shown, so its downloads raise no notification.
+            notifications = new NotificationManager(this);
+            QueueManager queue = QueueManager.Instance;
+            queue.DownloadAdded += (o, e) => NotifyAdded(e.Download);
+            queue.DownloadCompleted += (o, e) => notifications.ShowNotification(Notifications.DownloadCompleted, e.Download.GetDisplayName());
+            queue.DownloadFailed += (o, e) => notifications.ShowNotification(Notifications.DownloadFailed, e.Download.GetDisplayName());
+        }
+
+        /// <summary>
+        /// Downloads added together, as from a list of links, are told of in one notification.
+        /// </summary>
+        private void NotifyAdded(DownloadProperties download)
+        {
+            if (addedCount++ == 0)
+            {
+                string name = download.GetDisplayName();
+                BeginInvoke(new MethodInvoker(() =>
+                {
+                    int count = addedCount;
+                    addedCount = 0;
+                    notifications.ShowNotification(count == 1 ? Notifications.DownloadAdded : Notifications.ManyDownloadAdded, name);
+                }));
+            }
         }
 
         #endregion

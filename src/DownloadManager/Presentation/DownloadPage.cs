@@ -89,11 +89,52 @@ namespace DWLManager.DownloadManager.Presentation
         }
 
         /// <summary>
-        /// Follows a change of the auto-save interval.
+        /// Follows a change of the auto-save interval and of the navigation pane's filters.
         /// </summary>
         public void ProcessState()
         {
             UpdateAutoSave();
+            ApplyFilter();
+        }
+
+        /// <summary>
+        /// Shows the rows whose download passes the filters of the navigation pane: its status,
+        /// its file type, its tags and, for downloads that have ended, how many days ago. The
+        /// pane's information strip tells when rows are hidden.
+        /// </summary>
+        internal void ApplyFilter()
+        {
+            var options = Config.Query<DownloadManagerDisplayOptions>();
+            string[] tags = options.FilterTag == null ? null : options.FilterTag.Split(';', ',');
+            bool hidden = false;
+
+            foreach (DataGridViewRow row in downloadGrid.Rows)
+            {
+                Guid key = (Guid)row.Tag;
+                if (!QueueManager.Instance.IsRegistered(key))
+                    continue;
+
+                var process = (DownloadProcess)QueueManager.Instance.Query(p => p.Key == key).First();
+                DownloadProperties properties = process.Properties;
+                bool visible =
+                    (options.FilterStatus == FilterStatus.Default || (int)process.Status == (int)options.FilterStatus) &&
+                    (options.FilterFileType == FileType.All || process.FileType == options.FilterFileType) &&
+                    (options.FilterTime == TimePeriod.All || properties.CompletedTime == DateTime.MinValue ||
+                        properties.CompletedTime >= DateTime.Today.AddDays(1 - (int)options.FilterTime)) &&
+                    (tags == null || (properties.GeneralOptions.DownloadTag ?? string.Empty).Split(';', ',').Intersect(tags).Any());
+
+                if (row.Visible != visible)
+                {
+                    // A row that is current cannot be hidden.
+                    if (!visible && downloadGrid.CurrentRow == row)
+                        downloadGrid.CurrentCell = null;
+                    row.Visible = visible;
+                }
+                hidden |= !visible;
+            }
+
+            if (_navigationPane != null)
+                _navigationPane.InfoVisible = hidden;
         }
 
         /// <summary>
@@ -614,6 +655,13 @@ namespace DWLManager.DownloadManager.Presentation
             items.Add(CreateCommand(toolBar, "$DownloadPage.SuspendQueue", "DownloadManager,IsQueueSuspended", Keys.None, this.suspendQueue_Click));
             items.Add(new ToolStripSeparator());
             items.Add(CreateCommand(toolBar, "$DownloadPage.Properties", "DownloadManager,HasCurrentOnlyOne", shortcuts ? Keys.Alt | Keys.Return : Keys.None, this.properties_Click));
+            items.Add(CreateCommand(toolBar, "$DownloadPage.FindLinks", null, Keys.None, this.findLinks_Click));
+        }
+
+        private void findLinks_Click(object sender, EventArgs e)
+        {
+            using (var dialog = new UrlSpiderDialog())
+                dialog.ShowDialog(this);
         }
 
         private static ToolStripItem CreateCommand(bool toolBar, string text, string tag, Keys shortcut, EventHandler click)
