@@ -21,3 +21,4 @@ namespace DWLManager.DownloadManager.Linking { }
 namespace DWLManager.DownloadManager.Scheduling { }
 namespace DWLManager.Integration.Attributes { }
 namespace DWLManager.Integration.Services { }
+namespace DWLManager.Core.Security { }

@@ -207,6 +207,116 @@ namespace DWLManager.Tests
                 }
             }
 
+            private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+            {
+                foreach (Control child in control.Controls)
+                {
+                    yield return child;
+                    foreach (Control grandChild in Descendants(child))
+                        yield return grandChild;
+                }
+            }
+
+            /// <summary>
+            /// Clicks the tool bar button, then fills the host dialog it opens and accepts it.
+            /// </summary>
+            private static void EditHost(Main main, string button, string name, string description)
+            {
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (o, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<HostManager.Presentation.HostPropertiesDialog>().FirstOrDefault();
+                    if (dialog == null || !dialog.Visible)
+                        return;
+                    timer.Stop();
+                    var editors = Descendants(dialog).OfType<Configuration.ComponentModel.IEditor>().ToList();
+                    if (name != null)
+                        editors.First(ed => ed.RelatedProperty.Name == "HostName").Value = name;
+                    editors.First(ed => ed.RelatedProperty.Name == "Description").Value = description;
+                    ((Workspace.Forms.CredentialsEditor)editors.First(ed => ed.RelatedProperty.Name == "Credentials")).Credentials = new Core.Network.Credentials("ann", "pw");
+                    Descendants(dialog).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                };
+                timer.Start();
+                main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Text == button).PerformClick();
+            }
+
+            public string Hosts(Main main)
+            {
+                var hosts = Configuration.Config.Query<Configuration.HostManagerOptions>().Hosts;
+                bool first = hosts.Count == 0;
+                if (first)
+                {
+                    Configuration.Config.Query<Workspace.Configuration.WorkspaceOptions>().PromptDialogs = Workspace.Configuration.PromptDialogs.None;
+                    var page = main.ChangeCurrentPage(Page.HostManager);
+                    EditHost(main, "Register", "*.example.com", "first");
+                    EditHost(main, "Register", "other.org", "second");
+                    page.DisplayControl.Rows[0].Selected = true;
+                    EditHost(main, "Properties", null, "edited");
+                    page.DisplayControl.ClearSelection();
+                    page.DisplayControl.Rows[1].Selected = true;
+                    main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Text == "Remove").PerformClick();
+                }
+                string result = string.Join(" ", hosts.Select(h => h.HostName + "/" + h.Description + "/" + h.Credentials.UserName));
+                // The next start finds the download page and no host.
+                if (!first)
+                {
+                    hosts.Clear();
+                    main.ChangeCurrentPage(Page.DownloadManager);
+                }
+                return result;
+            }
+
+            private static string Listing(Main main, string button)
+            {
+                main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Name == button).PerformClick();
+                WaitUntil(() => !FtpManager.FtpExplorer.Instance.IsWorking && main.CurrentPage.DisplayControl.Rows.Count > 0);
+                return string.Join(",", main.CurrentPage.DisplayControl.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["FileName"].FormattedValue));
+            }
+
+            public string FtpBrowse(Main main)
+            {
+                var results = new System.Collections.Generic.List<string>();
+                using (var server = new FtpServer())
+                {
+                    System.IO.Directory.CreateDirectory(System.IO.Path.Combine(server.Folder, "pub", "sub"));
+                    server.AddFile("pub/a.bin", new byte[2048]);
+                    server.AddFile("pub/sub/b.txt", new byte[10]);
+                    var page = main.ChangeCurrentPage(Page.FtpExplorer);
+                    var address = (ToolStripComboBox)main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Name == "addressCombo");
+
+                    address.Text = server.Url("/pub/").ToString();
+                    results.Add(Listing(main, "openButton"));
+
+                    // Opening the folder is tried again until the listing that is still being
+                    // shown has settled and the folder's own listing appears.
+                    var grid = page.DisplayControl;
+                    Func<string> names = () => string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["FileName"].FormattedValue));
+                    WaitUntil(() =>
+                    {
+                        if (!FtpManager.FtpExplorer.Instance.IsWorking && names() == "a.bin,sub")
+                        {
+                            grid.ClearSelection();
+                            grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["FileName"].FormattedValue == "sub").Selected = true;
+                            page.ContextMenu.Items.Cast<ToolStripItem>().First(i => i.Name == "openToolStripMenuItem").PerformClick();
+                            Thread.Sleep(300);
+                        }
+                        return !FtpManager.FtpExplorer.Instance.IsWorking && names().Contains("b.txt");
+                    });
+                    results.Add(names());
+                    results.Add(Listing(main, "backButton"));
+                }
+                using (var server = new FtpServer("ann", "secret"))
+                {
+                    var address = (ToolStripComboBox)main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Name == "addressCombo");
+                    address.Text = "ftp://bob:wrong@127.0.0.1:" + server.Port + "/";
+                    main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Name == "openButton").PerformClick();
+                    WaitUntil(() => !FtpManager.FtpExplorer.Instance.IsWorking && main.LogView.Rows.Cast<DataGridViewRow>().Any(r => ((string)r.Cells[3].Value ?? "").Contains("530")));
+                    results.Add(main.LogView.Rows.Cast<DataGridViewRow>().Any(r => ((string)r.Cells[3].Value ?? "").Contains("530")) ? "refused" : "accepted");
+                }
+                main.ChangeCurrentPage(Page.DownloadManager);
+                return string.Join(" ", results);
+            }
+
             public string Queue(Main main)
             {
                 var page = (DownloadPage)main.CurrentPage;
@@ -282,6 +392,19 @@ namespace DWLManager.Tests
         public void RunningDownloadHasAPanelInTheActiveDownloadsWindow()
         {
             Assert.Equal("1 0", InNewRun("ActivePanels"));
+        }
+
+        [Fact]
+        public void HostsRegisteredEditedAndRemovedOnThePageLoadBack()
+        {
+            Assert.Equal("*.example.com/edited/ann", InNewRun("Hosts"));
+            Assert.Equal("*.example.com/edited/ann", InNewRun("Hosts"));
+        }
+
+        [Fact]
+        public void FtpExplorerBrowsesFoldersAndReportsRefusedLogins()
+        {
+            Assert.Equal("a.bin,sub b.txt a.bin,sub refused", InNewRun("FtpBrowse"));
         }
     }
 }

@@ -205,14 +205,8 @@ namespace DWLManager.FtpManager {
 			string filename=line; // up to the end
 			
 			// get date from tokens
-			if(year.StartsWith("0")){
-				// "09" gives 2009, "98" gives 1998, but "10" gives 1910.
-				year = "20" + year;
-			}
-			else
-			{
-				year = "19" + year;
-			}
+			// "09" and "25" give 2009 and 2025, "98" gives 1998.
+			year = (int.Parse(year) < 70 ? "20" : "19") + year;
 			
 			int ihour = 0;
 			int.TryParse(hour, out ihour);
@@ -224,8 +218,9 @@ namespace DWLManager.FtpManager {
 			
 			string temp = month + " " + day + " " + year;
 			DateTime date;
-			// A failed parse leaves DateTime.MinValue, so the node gets year 1.
-			DateTime.TryParse(temp, out date);
+			// A failed parse leaves DateTime.MinValue, so the node gets year 1. The listing's
+			// order is the same on every machine, whatever its culture.
+			DateTime.TryParseExact(temp, "MM dd yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
 			int minuteParsed;
 			int.TryParse(minutes, out minuteParsed);
 			

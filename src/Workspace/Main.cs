@@ -10,6 +10,8 @@ using DWLManager.DownloadManager;
 using DWLManager.DownloadManager.Configuration;
 using DWLManager.DownloadManager.Network.ObjectModel;
 using DWLManager.DownloadManager.Presentation;
+using DWLManager.FtpManager.Presentation;
+using DWLManager.HostManager.Presentation;
 using DWLManager.Logging;
 using DWLManager.Startup;
 using DWLManager.Startup.Resources;
@@ -64,7 +66,7 @@ namespace DWLManager.Workspace
         private void InitializeComponent()
         {
             Text = Application.ProductName;
-            Size = new Size(900, 640);
+            Size = new Size(1040, 680);
             StartPosition = FormStartPosition.CenterScreen;
 
             mainMenu = new MenuStrip { Dock = DockStyle.None };
@@ -79,7 +81,9 @@ namespace DWLManager.Workspace
                     Command("$MainForm.Log", "VisibleElements,Log", (o, e) => LogVisible = !LogVisible),
                     Command("$MainForm.ActiveDownloads", "VisibleElements,ActiveDownloads", (o, e) => ActiveDownloadsManager.ToggleWindow()),
                     new ToolStripSeparator(),
-                    Command("$MainForm.DownloadManager", "VisibleElements,DownloadPage", (o, e) => ChangeCurrentPage(Page.DownloadManager))),
+                    Command("$MainForm.DownloadManager", "VisibleElements,DownloadPage", (o, e) => ChangeCurrentPage(Page.DownloadManager)),
+                    Command("$MainForm.FtpExplorer", "VisibleElements,FtpManagerPage", (o, e) => ChangeCurrentPage(Page.FtpExplorer)),
+                    Command("$MainForm.HostManager", "VisibleElements,HostManagerPage", (o, e) => ChangeCurrentPage(Page.HostManager))),
                 Menu("$MainForm.LogMenu", null, LogCommands()),
                 Menu("$MainForm.Tools", null, Command("$MainForm.Options", null, (o, e) => ShowOptionsDialog(null))),
                 Menu("$MainForm.Help", null, Command("$MainForm.About", null, (o, e) => ShowAboutDialog()))
@@ -130,6 +134,9 @@ namespace DWLManager.Workspace
 
             toolContainer = new ToolStripContainer { Dock = DockStyle.Fill };
             toolContainer.ContentPanel.Controls.Add(logSplitter);
+            // Mono's panel keeps the height of one row when the merged tool bar changes, so its
+            // height is set by RefreshState.
+            toolContainer.TopToolStripPanel.AutoSize = false;
             toolContainer.TopToolStripPanel.Controls.Add(mainMenu);
             toolContainer.TopToolStripPanel.Controls.Add(toolBar);
 
@@ -294,8 +301,12 @@ namespace DWLManager.Workspace
                 case Page.DownloadManager:
                     page = new DownloadPage();
                     break;
+                case Page.FtpExplorer:
+                    page = new FtpManagerPage();
+                    break;
                 default:
-                    throw new NotSupportedException(type.ToString());
+                    page = new HostManagerPage();
+                    break;
             }
 
             var control = (Control)page;
@@ -427,6 +438,12 @@ namespace DWLManager.Workspace
         /// </summary>
         private void RefreshState()
         {
+            // The top strip panel holds the strips it shows.
+            ToolStripPanel panel = toolContainer.TopToolStripPanel;
+            int height = panel.Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Bottom).DefaultIfEmpty(0).Max();
+            if (Visible && panel.Height != height)
+                panel.Height = height;
+
             State.CommandStateManager.Apply(currentPage, mainMenu, toolBar, logMenu,
                 currentPage != null ? currentPage.ContextMenu : null,
                 currentPage != null ? currentPage.ColumnsMenu : null);

@@ -116,7 +116,7 @@ namespace DWLManager.FtpManager.Presentation
             {
                 FileNode node = new FileNode();
                 node.FileName = "...";
-                base.ListNode(node);
+                ListNode(node);
             }
 
             if (dataGrid != null && !dataGrid.IsDisposed)

@@ -81,6 +81,9 @@ namespace DWLManager.FtpManager.Presentation
         public FtpManagerPage()
         {
             InitializeComponent();
+            // The column menu ends with an item that opens the options of this page.
+            var more = new ToolStripMenuItem().Initialize("ExplorerPage.MoreColumns", null, columnsMoreItem_Click);
+            columnsMenu.Opening += (o, e) => columnsMenu.Items.Add(more);
             // Runs after InitializeComponent so the controls it walks already exist.
             LocalizationManager.Localize(this);
             ThemeManager.ApplyTheme(this);
@@ -95,8 +98,17 @@ namespace DWLManager.FtpManager.Presentation
             return true;
         }
 
+        /// <summary>
+        /// Applies the column options, which the column menu and the options dialog change.
+        /// </summary>
         public void ProcessState()
         {
+            FtpManagerOptions config = Config.Query<FtpManagerOptions>();
+            foreach (ExplorerColumns column in Enum.GetValues(typeof(ExplorerColumns)))
+                if (column != ExplorerColumns.None)
+                    ftpGrid.Columns[column.ToString()].Visible = (config.ExplorerColumns & column) == column;
+            ftpGrid.AllowUserToResizeColumns = config.AllowResizeColumns;
+            ftpGrid.AllowUserToOrderColumns = config.AllowRegroupColumns;
         }
 
         /// <summary>
@@ -468,7 +480,7 @@ namespace DWLManager.FtpManager.Presentation
                 // Depending on DownloadAction, the queue either opens a new Download Manager page
                 // or switches the current one.
                 DownloadPage downloadPage = Config.Query<FtpManagerOptions>().DownloadAction == FtpDownloadAction.AlwaysNewWindow ? (DownloadPage) ((Main) ParentForm).LoadPage(Page.DownloadManager) : (DownloadPage) ((Main) ParentForm).ChangeCurrentPage(Page.DownloadManager);
-                downloadPage.AddDownloads(cfgDwlDialog.EnumerateDownloads(), Config.Query<DownloadManagerDisplayOptions>().QueueScroll > DisplayScroll.Never);
+                downloadPage.AddDownloads(cfgDwlDialog.EnumerateDownloads(), Config.Query<DownloadManagerDisplayOptions>().QueueScroll > DownloadQueueScroll.Never);
             }
         }
 

@@ -30,6 +30,13 @@ namespace DWLManager.HostManager.Presentation
     public HostManagerPage()
     {
       InitializeComponent();
+      // The row menu's items share the handlers of the host menu's, and the column menu ends with
+      // an item that opens the options of this page.
+      toolStripMenuItem2.Click += copyHostNameToolStripMenuItem_Click;
+      toolStripMenuItem3.Click += copyAllHostNamesToolStripMenuItem_Click;
+      removeHostItem.Click += removeSelectedHostToolStripMenuItem_Click;
+      var more = new ToolStripMenuItem().Initialize("HostManager.MoreColumns", null, columnsMoreItem_Click);
+      columnsMenu.Opening += (o, e) => columnsMenu.Items.Add(more);
       LocalizationManager.Localize(this);
       ThemeManager.ApplyTheme(this);
 
@@ -41,8 +48,17 @@ namespace DWLManager.HostManager.Presentation
       return true;
     }
 
+    /// <summary>
+    /// Applies the column options, which the column menu and the options dialog change.
+    /// </summary>
     public void ProcessState()
     {
+      HostManagerOptions config = Config.Query<HostManagerOptions>();
+      foreach (HostManagerColumns column in Enum.GetValues(typeof(HostManagerColumns)))
+        if (column != HostManagerColumns.None)
+          hostGrid.Columns[column.ToString()].Visible = (config.DisplayColumns & column) == column;
+      hostGrid.AllowUserToResizeColumns = config.AllowResizeColumns;
+      hostGrid.AllowUserToOrderColumns = config.AllowRegroupColumns;
     }
 
     public void Open()

@@ -41,31 +41,15 @@ namespace DWLManager.Workspace.State
         }
 
         /// <summary>
-        /// Enables if there is at least one finished download.
+        /// Enables if the listing has any entry.
         /// </summary>
         /// <param name="page">The FtpManagerPage.</param>
         /// <returns></returns>
         [EnableCondition(EnableConditions.HasAny)]
         public static State HasAny(Workspace.ComponentModel.IPage page)
         {
-            // The page is cast to DownloadPage even though this class serves the FTP page; a
-            // failed cast lands in the catch and the command stays disabled.
-            bool ok = false;
-            try
-            {
-                foreach (System.Guid guid in ((DownloadPage)page).AllDownloads)
-                {
-                    if (QueueManager.Instance.QueryStatus(guid) == DownloadStatus.Finished)
-                    {
-                        ok = true;
-                        break;
-                    }
-                }
-            }
-            catch (System.Exception)
-            {
-            }
-            if (!ok)
+            // Enabled while the listing shows any row.
+            if (page.DisplayControl.Rows.Count <= 0)
                 return State.Disabled;
             return State.Enabled;
         }
