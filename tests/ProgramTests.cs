@@ -317,6 +317,33 @@ namespace DWLManager.Tests
                 return string.Join(" ", results);
             }
 
+            /// <summary>
+            /// Opens the options dialog as a page's "more columns" item does, and gives the page
+            /// it shows first.
+            /// </summary>
+            private static string OptionsPageFor(Main main, string category)
+            {
+                string shown = null;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (o, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<Configuration.Presentation.ConfigurationDialog>().FirstOrDefault();
+                    if (dialog == null || !dialog.Visible)
+                        return;
+                    timer.Stop();
+                    shown = Descendants(dialog).OfType<Workspace.Forms.GroupListBox>().First().SelectedItem.ToString().Split('|')[0];
+                    dialog.Close();
+                };
+                timer.Start();
+                main.ShowOptionsDialog(category);
+                return shown;
+            }
+
+            public string OptionsPages(Main main)
+            {
+                return OptionsPageFor(main, "Host Manager") + " " + OptionsPageFor(main, Startup.Resources.StringTable.GetString("FtpManagerOptions.ShortName"));
+            }
+
             public string Queue(Main main)
             {
                 var page = (DownloadPage)main.CurrentPage;
@@ -405,6 +432,12 @@ namespace DWLManager.Tests
         public void FtpExplorerBrowsesFoldersAndReportsRefusedLogins()
         {
             Assert.Equal("a.bin,sub b.txt a.bin,sub refused", InNewRun("FtpBrowse"));
+        }
+
+        [Fact]
+        public void PagesOpenTheOptionsAtTheirOwnGroup()
+        {
+            Assert.Equal("Hosts Explorer", InNewRun("OptionsPages"));
         }
     }
 }

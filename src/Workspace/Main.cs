@@ -402,7 +402,7 @@ namespace DWLManager.Workspace
         /// </summary>
         public void ShowOptionsDialog(string category)
         {
-            var match = category == null ? null : Config.RegisteredOptions.FirstOrDefault(r =>
+            var match = category == null ? null : Config.RegisteredOptions.Where(r => !r.Hidden).FirstOrDefault(r =>
                 string.Equals(r.Category, category, StringComparison.OrdinalIgnoreCase) ||
                 string.Equals(StringTable.GetString(r.Category), category, StringComparison.OrdinalIgnoreCase) ||
                 string.Equals(StringTable.GetString(r.ShortName), category, StringComparison.OrdinalIgnoreCase));
