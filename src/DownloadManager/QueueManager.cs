@@ -23,6 +23,7 @@ namespace DWLManager.DownloadManager
         private QueueManagerOptions queueOptions;
         private volatile bool processQueue;
         private DateTime lastExecute;
+        private readonly object queueSync = new object();
 
         private QueueManager()
         {
@@ -98,7 +99,9 @@ namespace DWLManager.DownloadManager
             process.Initialize(key, properties, log, indicator, new DiskFileSystem());
             process.StatusChanged += OnProcessStatusChanged;
             process.Properties.GeneralOptions.TagChanged += OnProcessTagChanged;
-            Queue.Add(key, process);
+            // The queue's timer copies the queue under this lock on its own thread.
+            lock (queueSync)
+                Queue.Add(key, process);
             // Position is 1-based and the new entry goes last. With three entries already queued,
             // the new one gets 4. A duplicate key makes Dictionary.Add throw before this line,
             // after the handlers above are already attached.
@@ -118,7 +121,8 @@ namespace DWLManager.DownloadManager
             {
                 process.Abort();
             }
-            Queue.Remove(key);
+            lock (queueSync)
+                Queue.Remove(key);
             // Positions are renumbered so they stay 1..Count. Move and FetchProcess rely on that.
             CorrectIndices();
             OnDownloadRemoved(new DownloadEventArgs(key, process.Properties));
@@ -134,7 +138,8 @@ namespace DWLManager.DownloadManager
             var successfulDownloads = Queue.Values.Where(pr => pr.Status == DownloadStatus.Finished).ToList();
             foreach (var download in successfulDownloads)
             {
-                Queue.Remove(download.Key);
+                lock (queueSync)
+                    Queue.Remove(download.Key);
                 OnDownloadRemoved(new DownloadEventArgs(download.Key, download.Properties));
                 yield return download.Key;
             }
@@ -239,7 +244,13 @@ namespace DWLManager.DownloadManager
             // query settings
             bool autoRestart = Config.Query<QueueManagerOptions>().AutoRestartFailed;
 
-            var started = Queue.Values.Where(p => p.Status == DownloadStatus.Started);
+            // A copy taken under queueSync, since downloads are added and removed meanwhile on
+            // the window's thread.
+            IDownloadProcess[] queued;
+            lock (queueSync)
+                queued = Queue.Values.ToArray();
+
+            var started = queued.Where(p => p.Status == DownloadStatus.Started);
             var count = started.Count();
             // MaxPriority is the highest numeric priority among started downloads, or 1 when none
             // is started. CalculateStatistics compares against it.
@@ -247,7 +258,7 @@ namespace DWLManager.DownloadManager
             ActiveDownloads.Clear();
 
             List<IDownloadProcess> sortedList = new List<IDownloadProcess>();
-            sortedList.AddRange(Queue.Values.OrderBy(p => p.Position));
+            sortedList.AddRange(queued.OrderBy(p => p.Position));
             foreach (var process in sortedList)
             {
                 // A Default process is chosen only if nothing has been chosen yet, so the lowest
