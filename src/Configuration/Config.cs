@@ -140,7 +140,16 @@ namespace DWLManager.Configuration
 
         public static T Query<T>() where T : ComponentModel.Options, new ()
         {
-            return (T) Query(KeyOf(typeof (T)));
+            return (T) Query(KeyCache<T>.Key);
+        }
+
+        /// <summary>
+        /// Computes a group's key once per type, since Query is called on every read of a
+        /// setting.
+        /// </summary>
+        private static class KeyCache<T>
+        {
+            public static readonly Guid Key = KeyOf(typeof(T));
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]

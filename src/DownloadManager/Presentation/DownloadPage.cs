@@ -110,11 +110,11 @@ namespace DWLManager.DownloadManager.Presentation
 
             foreach (DataGridViewRow row in downloadGrid.Rows)
             {
-                Guid key = (Guid)row.Tag;
-                if (!QueueManager.Instance.IsRegistered(key))
+                IDownloadProcess found;
+                if (!QueueManager.Instance.Queue.TryGetValue((Guid)row.Tag, out found))
                     continue;
 
-                var process = (DownloadProcess)QueueManager.Instance.Query(p => p.Key == key).First();
+                var process = (DownloadProcess)found;
                 DownloadProperties properties = process.Properties;
                 bool visible =
                     (options.FilterStatus == FilterStatus.Default || (int)process.Status == (int)options.FilterStatus) &&
