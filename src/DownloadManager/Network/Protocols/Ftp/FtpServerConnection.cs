@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using DWLManager.DownloadManager.Network.ObjectModel;
+using DWLManager.FtpManager;
 using DWLManager.Logging;
 using DWLManager.Startup.ExceptionHandling;
 
@@ -87,7 +88,10 @@ namespace DWLManager.DownloadManager.Network.Protocols.Ftp
                     // the listing.
                     information.Method = WebRequestMethods.Ftp.ListDirectoryDetails;
                     answer = ObtainListing(protocol, CreateRequest(protocol, url, WebRequestMethods.Ftp.ListDirectoryDetails));
-                    size = ParseListingSize(answer);
+                    // A line that does not parse, or names a directory, leaves the size unknown.
+                    FileNode node = string.IsNullOrEmpty(answer) ? null : new ListingParser(url).Parse(answer);
+                    if (node != null && !node.IsDirectory)
+                        size = node.Size;
                 }
             }
 
@@ -181,27 +185,6 @@ namespace DWLManager.DownloadManager.Network.Protocols.Ftp
                 string text = reader.ReadToEnd();
                 return text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault();
             }
-        }
-
-        /// <summary>
-        /// Reads the size from a listing line in the Unix form
-        /// "-rw-r--r-- 1 owner group 300000 Dec 14 09:36 data.bin" or the MS-DOS form
-        /// "12-14-26 09:36AM 300000 data.bin"; -1 when the line is neither, or names a
-        /// directory.
-        /// </summary>
-        private static long ParseListingSize(string line)
-        {
-            if (string.IsNullOrEmpty(line))
-                return -1;
-
-            string[] fields = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-            long size;
-
-            if (fields.Length >= 9 && line[0] == '-' && long.TryParse(fields[4], out size))
-                return size;
-            if (fields.Length >= 4 && char.IsDigit(line[0]) && long.TryParse(fields[2], out size))
-                return size;
-            return -1;
         }
 
         /// <summary>
