@@ -84,6 +84,7 @@ namespace DWLManager.Tests
         public void LargeFileIsSplitOverTwoConnections()
         {
             byte[] data = Enumerable.Range(0, 3 * 1048576).Select(i => (byte)(i % 251)).ToArray();
+            TestEnvironment.Register();
             var options = Config.Query<QueueManagerOptions>();
             using (var server = new TestServer(c => TestServer.SendFile(c, data, true)))
             {
@@ -178,6 +179,7 @@ namespace DWLManager.Tests
         [Fact]
         public void ExistingFileIsOverwrittenOrKeptBesideANewName()
         {
+            TestEnvironment.Register();
             var options = Config.Query<QueueManagerOptions>();
             using (var server = new TestServer(c => TestServer.SendFile(c, Small, false)))
             {

@@ -65,6 +65,7 @@ namespace DWLManager.Tests
         public void LargeFileIsSplitOverTwoConnections()
         {
             byte[] data = Enumerable.Range(0, 3 * 1048576).Select(i => (byte)(i % 251)).ToArray();
+            TestEnvironment.Register();
             var options = Config.Query<QueueManagerOptions>();
             using (var server = new FtpServer())
             {
