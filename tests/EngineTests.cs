@@ -133,6 +133,47 @@ namespace DWLManager.Tests
         }
 
         [Fact]
+        public void StoppedDownloadKeepsItsFileUnlessStoppedOnesAreRemoved()
+        {
+            byte[] data = Enumerable.Range(0, 1000000).Select(i => (byte)(i % 251)).ToArray();
+            TestEnvironment.Register();
+            var options = Config.Query<QueueManagerOptions>();
+            using (var server = new TestServer(c => TestServer.SendFile(c, data, true, 200000)))
+            {
+                string folder = NewFolder();
+                string file = Path.Combine(folder, "stopped.bin");
+                var indicator = new RecordingIndicator();
+                var queue = QueueManager.Instance;
+                var kept = new System.Collections.Generic.List<bool>();
+                options.ExistingFileAction = ExistingFileAction.Overwrite;
+                try
+                {
+                    var status = Run(NewDownload(server.Url("/stopped.bin"), folder), indicator, key =>
+                    {
+                        foreach (var rule in new[] { RemoveFileCondition.None, RemoveFileCondition.AbortedOnly })
+                        {
+                            options.RemoveFile = rule;
+                            while (indicator.Total < 100000 || queue.QueryStatus(key) != DownloadStatus.Started)
+                                Thread.Sleep(50);
+                            queue.StopDownload(key);
+                            kept.Add(File.Exists(file));
+                            queue.StartDownload(key);
+                        }
+                    });
+
+                    Assert.Equal(DownloadStatus.Finished, status);
+                    Assert.Equal(new[] { true, false }, kept);
+                    Assert.Equal(data, File.ReadAllBytes(file));
+                }
+                finally
+                {
+                    options.RemoveFile = RemoveFileCondition.None;
+                    options.ExistingFileAction = ExistingFileAction.ShowSelectDialog;
+                }
+            }
+        }
+
+        [Fact]
         public void FailingServerIsRetriedUntilTheErrorLimit()
         {
             int requests = 0;

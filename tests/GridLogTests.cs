@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using DWLManager.Logging;
 using Xunit;
@@ -37,6 +38,35 @@ namespace DWLManager.Tests
             string csv = SaveAs(LogSaveType.Csv);
             Assert.StartsWith("\"1\";\"", csv);
             Assert.Contains("\"\";\"\";\"\";\"first\"\r\n", csv);
+        }
+
+        [Fact]
+        public void LogPastItsLimitTrimsTheGridOnlyWhileShown()
+        {
+            TestEnvironment.Register();
+            var options = Configuration.Config.Query<Logging.Configuration.LogOptions>();
+            var grid = new DataGridView { AllowUserToAddRows = false };
+            for (int i = 0; i < 4; i++)
+                grid.Columns.Add("c" + i, "c" + i);
+            options.MaxEntry = (Logging.Configuration.LogSize)1;
+            try
+            {
+                var shown = new GridLog(grid) { Active = true };
+                var hidden = new GridLog(grid);
+                shown.AddEntry(LogEntryType.Information, "shown");
+                hidden.AddEntry(LogEntryType.Information, "one");
+                hidden.AddEntry(LogEntryType.Information, "two");
+                Assert.Equal("shown", grid.Rows.Cast<DataGridViewRow>().Single().Cells[3].Value);
+
+                shown.Active = false;
+                hidden.Active = true;
+                hidden.AddEntry(LogEntryType.Information, "three");
+                Assert.Equal("three", grid.Rows.Cast<DataGridViewRow>().Single().Cells[3].Value);
+            }
+            finally
+            {
+                options.MaxEntry = Logging.Configuration.LogSize.Entries1000;
+            }
         }
 
         [Fact]

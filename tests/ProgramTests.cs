@@ -81,7 +81,10 @@ namespace DWLManager.Tests
                 };
                 timer.Start();
                 new ActivationService().AddUrl("http://host/files/a.zip");
-                return seen;
+                // The hand-over returns before the dialog opens, so a second start exits at once.
+                bool returnedFirst = seen == null;
+                WaitUntil(() => seen != null);
+                return returnedFirst + " " + seen;
             }
 
             public string States(Main main)
@@ -308,10 +311,34 @@ namespace DWLManager.Tests
                 using (var server = new FtpServer("ann", "secret"))
                 {
                     var address = (ToolStripComboBox)main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Name == "addressCombo");
+                    Func<string> refused = () =>
+                    {
+                        main.LogView.Rows.Clear();
+                        main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Name == "openButton").PerformClick();
+                        WaitUntil(() => !FtpManager.FtpExplorer.Instance.IsWorking && main.LogView.Rows.Cast<DataGridViewRow>().Any(r => ((string)r.Cells[3].Value ?? "").Contains("530")));
+                        return main.LogView.Rows.Cast<DataGridViewRow>().Any(r => ((string)r.Cells[3].Value ?? "").Contains("530")) ? "refused" : "accepted";
+                    };
+                    address.Text = "ftp://127.0.0.1:" + server.Port + "/";
+                    results.Add(refused());
+
+                    // Log in... puts the login on this server's history entry, not the first one's.
+                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += (o, e) =>
+                    {
+                        var dialog = Application.OpenForms.OfType<FtpManager.Presentation.CredentialsDialog>().FirstOrDefault();
+                        if (dialog == null || !dialog.Visible)
+                            return;
+                        timer.Stop();
+                        dialog.Credentials = new Core.Network.Credentials("ann", "secret");
+                        Descendants(dialog).OfType<Button>().First(b => b.Name == "acceptButton").PerformClick();
+                    };
+                    timer.Start();
+                    main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Name == "credentialsButton").PerformClick();
+                    results.Add(string.Join(",", Configuration.Config.Query<FtpManager.Configuration.ExplorerHistoryOptions>().History
+                        .Select(h => h.Url.AbsolutePath + (h.Credentials == null ? "" : "=" + h.Credentials.UserName))));
+
                     address.Text = "ftp://bob:wrong@127.0.0.1:" + server.Port + "/";
-                    main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Name == "openButton").PerformClick();
-                    WaitUntil(() => !FtpManager.FtpExplorer.Instance.IsWorking && main.LogView.Rows.Cast<DataGridViewRow>().Any(r => ((string)r.Cells[3].Value ?? "").Contains("530")));
-                    results.Add(main.LogView.Rows.Cast<DataGridViewRow>().Any(r => ((string)r.Cells[3].Value ?? "").Contains("530")) ? "refused" : "accepted");
+                    results.Add(refused());
                 }
                 main.ChangeCurrentPage(Page.DownloadManager);
                 return string.Join(" ", results);
@@ -349,12 +376,15 @@ namespace DWLManager.Tests
                 var page = (DownloadPage)main.CurrentPage;
                 if (!page.AllDownloads.Any())
                 {
-                    page.AddDownloads(new[] { new DownloadProperties { Url = new Uri("foo://host/kept.zip") } }, false);
+                    page.AddDownloads(new[] { "kept", "moved" }.Select(name => new DownloadProperties { Url = new Uri("foo://host/" + name + ".zip") }).ToArray(), false);
+                    page.DisplayControl.ClearSelection();
+                    page.DisplayControl.Rows[1].Selected = true;
+                    main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Text == "Move up").PerformClick();
                     main.SplitterDistance = 300;
                     main.LogView.Columns["Message"].Width = 321;
                     return "saved";
                 }
-                string result = page.AllDownloads.Count() + " " + DownloadManager.QueueManager.Instance.QueryProperties(page.AllDownloads.First()).Url
+                string result = string.Join(",", page.AllDownloads.Select(key => DownloadManager.QueueManager.Instance.QueryProperties(key).Url))
                     + " " + main.SplitterDistance + " " + main.LogView.Columns["Message"].Width;
                 Remove(page.AllDownloads.ToArray());
                 return result;
@@ -384,7 +414,7 @@ namespace DWLManager.Tests
         [Fact]
         public void UrlHandedToTheProgramOpensTheAddDialog()
         {
-            Assert.Equal("http://host/files/a.zip", InNewRun("HandedUrl"));
+            Assert.Equal("True http://host/files/a.zip", InNewRun("HandedUrl"));
         }
 
         [Fact]
@@ -399,7 +429,7 @@ namespace DWLManager.Tests
         public void QueueAndLayoutComeBackAfterARestart()
         {
             Assert.Equal("saved", InNewRun("Queue"));
-            Assert.Equal("1 foo://host/kept.zip 300 321", InNewRun("Queue"));
+            Assert.Equal("foo://host/moved.zip,foo://host/kept.zip 300 321", InNewRun("Queue"));
         }
 
         [Fact]
@@ -431,7 +461,7 @@ namespace DWLManager.Tests
         [Fact]
         public void FtpExplorerBrowsesFoldersAndReportsRefusedLogins()
         {
-            Assert.Equal("a.bin,sub b.txt a.bin,sub refused", InNewRun("FtpBrowse"));
+            Assert.Equal("a.bin,sub b.txt a.bin,sub refused /pub/,/=ann refused", InNewRun("FtpBrowse"));
         }
 
         [Fact]

@@ -314,12 +314,12 @@ namespace DWLManager.DownloadManager
 
         public void ApplyQueueChanges()
         {
-            // The saved list is replaced with the current queue's properties in dictionary order,
-            // not position order.
+            // The saved list is replaced with the current queue's properties in position order,
+            // the order the queue file is read back in.
             if (Definition != null)
             {
                 Definition.Downloads.Clear();
-                foreach (var d in Queue.Values)
+                foreach (var d in Queue.Values.OrderBy(p => p.Position))
                 {
                     Definition.Downloads.Add(d.Properties);
                 }

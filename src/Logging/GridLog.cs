@@ -209,14 +209,14 @@ namespace DWLManager.Logging
 										grid.FirstDisplayedScrollingRowIndex = grid.Rows.Count - 1;
 								}
 							}
-							// Trimming happens inside the UI delegate, even when the log is
-							// inactive. Both lists drop index 0 on the assumption that the grid
-							// mirrors rows. With MaxEntry 100, adding row 101 drops the oldest row
-							// from each.
+							// Trimming happens inside the UI delegate. The grid drops its first row
+							// only while this log is the one shown, since the grid then mirrors
+							// rows. With MaxEntry 100, adding row 101 drops the oldest row.
 							if (rows.Count > (int) Config.Query<LogOptions>().MaxEntry)
 							{
 								rows.RemoveAt(0);
-								grid.Rows.RemoveAt(0);
+								if (Active)
+									grid.Rows.RemoveAt(0);
 							}
 						});
 				}

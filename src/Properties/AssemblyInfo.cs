@@ -2,9 +2,8 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-[assembly: AssemblyTitle("VeldaRia Download Manager")]
-[assembly: AssemblyProduct("VeldaRia Download Manager")]
-[assembly: AssemblyCompany("VeldaRia")]
+[assembly: AssemblyTitle("Download Manager")]
+[assembly: AssemblyProduct("Download Manager")]
 [assembly: ComVisible(false)]
 
 // The version comes from VersionData, so the About dialog and the file agree.

@@ -175,6 +175,7 @@ namespace DWLManager.DownloadManager.Network {
             // The read and the result handling are queued as two separate steps, in order. A read
             // never goes past the end of the segment, since the response may hold more.
             this.BeginInvoke(delegate {
+                this.TimeStamp = DateTime.Now;
                 read = this.ReadStream(buffer, 0, (int)Math.Min(buffer.Length, this.Segment.Length - this.Segment.Read));
             });
 
@@ -216,8 +217,8 @@ namespace DWLManager.DownloadManager.Network {
                     if (!this.SafeExecute(() => this.State.File.Write(buffer, read, this.Segment.Offset + this.Segment.Read), true))
                         return;
 
-                    // TimeStamp is never assigned here, so it keeps its default value and the span
-                    // is measured from that.
+                    // TimeStamp is set when the section's read begins, so the span is the time of
+                    // that read and write.
                     TimeSpan waitSpan = DateTime.Now - this.TimeStamp;
 
                     // The pause before the next section is the sum of the priority delay and the

@@ -305,7 +305,7 @@ namespace DWLManager.DownloadManager.Network
 				break;
 			case DownloadStatus.Aborted:
 				Logger.ReportError("Aborted");
-				Clean(true, ((queueManager.RemoveFile == RemoveFileCondition.None) || (queueManager.RemoveFile == RemoveFileCondition.AbortedOnly)));
+				Clean(true, ((queueManager.RemoveFile == RemoveFileCondition.AbortedOnly) || (queueManager.RemoveFile == RemoveFileCondition.FailedAborted)));
 				Indicator.ReportStep(0, 0);
 				break;
 			case DownloadStatus.Failed:

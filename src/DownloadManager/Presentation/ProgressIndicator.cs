@@ -172,7 +172,7 @@ namespace DWLManager.DownloadManager.Presentation
                     // the cell on every sample.
                     if (speedIcon != this.lastImage)
                     {
-                        ((DataGridViewSpeedCell) this.item.Cells["Speed"]).SmallImage = this.imageListSmall.Images[speedIcon];
+                        SafeInvoke(() => ((DataGridViewSpeedCell) this.item.Cells["Speed"]).SmallImage = this.imageListSmall.Images[speedIcon]);
                         this.lastImage = speedIcon;
                     }
 
@@ -251,13 +251,13 @@ namespace DWLManager.DownloadManager.Presentation
             DataGridViewBaseCell<T> cell = (DataGridViewBaseCell<T>)item.Cells[key];
 
             // Writing is skipped when the cell already holds the same value, so repeated steps
-            // don't trigger a repaint.
+            // don't trigger a repaint. The write runs on the window's thread, which paints the grid.
             if (cell.CurrentValue != null && cell.CurrentValue.Equals(value))
                 return;
 
             try
             {
-                cell.Value = value;
+                SafeInvoke(() => cell.Value = value);
             }
             catch (Exception)
             {

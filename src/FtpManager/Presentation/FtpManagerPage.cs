@@ -283,7 +283,7 @@ namespace DWLManager.FtpManager.Presentation
         {
             if (uri != null && cred != null)
                 return uri.Replace(cred.UserName + ":", string.Empty).Replace(cred.Password + "@", string.Empty);
-            return string.Empty;
+            return uri;
         }
 
         private void openButton_Click(object sender, EventArgs e)

@@ -68,8 +68,9 @@ namespace DWLManager.Startup.Activation
             if (!string.IsNullOrEmpty(url))
             {
                 // This has no check on the handle, unlike Activate, so it relies on the main form
-                // already having one.
-                Program.Environment.MainForm.Invoke(new MethodInvoker(
+                // already having one. The call is posted, so the remote caller returns at once
+                // while the add dialog is open.
+                Program.Environment.MainForm.BeginInvoke(new MethodInvoker(
                     delegate
                     {
                         Uri uri;
