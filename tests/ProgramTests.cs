@@ -68,18 +68,11 @@ namespace DWLManager.Tests
             public string HandedUrl(Main main)
             {
                 string seen = null;
-                var timer = new System.Windows.Forms.Timer { Interval = 200 };
-                timer.Tick += (o, e) =>
+                WhenShown<ConfigureDownloadDialog>(dialog =>
                 {
-                    var dialog = Application.OpenForms.OfType<ConfigureDownloadDialog>().FirstOrDefault();
-                    if (dialog != null && dialog.Visible)
-                    {
-                        timer.Stop();
-                        seen = string.Join(" ", dialog.EnumerateDownloads().Select(d => d.Url));
-                        dialog.Close();
-                    }
-                };
-                timer.Start();
+                    seen = string.Join(" ", dialog.EnumerateDownloads().Select(d => d.Url));
+                    dialog.Close();
+                });
                 new ActivationService().AddUrl("http://host/files/a.zip");
                 // The hand-over returns before the dialog opens, so a second start exits at once.
                 bool returnedFirst = seen == null;
@@ -157,6 +150,24 @@ namespace DWLManager.Tests
                 }
             }
 
+            /// <summary>
+            /// Once a dialog of this type is shown, as a modal dialog opened by the next step,
+            /// hands it to the action.
+            /// </summary>
+            private static void WhenShown<T>(Action<T> action) where T : Form
+            {
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (o, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    if (dialog == null || !dialog.Visible)
+                        return;
+                    timer.Stop();
+                    action(dialog);
+                };
+                timer.Start();
+            }
+
             private static Guid Download(DownloadPage page, Uri url)
             {
                 var before = page.AllDownloads.ToArray();
@@ -225,21 +236,15 @@ namespace DWLManager.Tests
             /// </summary>
             private static void EditHost(Main main, string button, string name, string description)
             {
-                var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                timer.Tick += (o, e) =>
+                WhenShown<HostManager.Presentation.HostPropertiesDialog>(dialog =>
                 {
-                    var dialog = Application.OpenForms.OfType<HostManager.Presentation.HostPropertiesDialog>().FirstOrDefault();
-                    if (dialog == null || !dialog.Visible)
-                        return;
-                    timer.Stop();
                     var editors = Descendants(dialog).OfType<Configuration.ComponentModel.IEditor>().ToList();
                     if (name != null)
                         editors.First(ed => ed.RelatedProperty.Name == "HostName").Value = name;
                     editors.First(ed => ed.RelatedProperty.Name == "Description").Value = description;
                     ((Workspace.Forms.CredentialsEditor)editors.First(ed => ed.RelatedProperty.Name == "Credentials")).Credentials = new Core.Network.Credentials("ann", "pw");
                     Descendants(dialog).OfType<Button>().First(b => b.Text == "OK").PerformClick();
-                };
-                timer.Start();
+                });
                 main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Text == button).PerformClick();
             }
 
@@ -322,17 +327,11 @@ namespace DWLManager.Tests
                     results.Add(refused());
 
                     // Log in... puts the login on this server's history entry, not the first one's.
-                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                    timer.Tick += (o, e) =>
+                    WhenShown<FtpManager.Presentation.CredentialsDialog>(dialog =>
                     {
-                        var dialog = Application.OpenForms.OfType<FtpManager.Presentation.CredentialsDialog>().FirstOrDefault();
-                        if (dialog == null || !dialog.Visible)
-                            return;
-                        timer.Stop();
                         dialog.Credentials = new Core.Network.Credentials("ann", "secret");
                         Descendants(dialog).OfType<Button>().First(b => b.Name == "acceptButton").PerformClick();
-                    };
-                    timer.Start();
+                    });
                     main.ToolBar.Items.Cast<ToolStripItem>().First(i => i.Name == "credentialsButton").PerformClick();
                     results.Add(string.Join(",", Configuration.Config.Query<FtpManager.Configuration.ExplorerHistoryOptions>().History
                         .Select(h => h.Url.AbsolutePath + (h.Credentials == null ? "" : "=" + h.Credentials.UserName))));
@@ -351,17 +350,11 @@ namespace DWLManager.Tests
             private static string OptionsPageFor(Main main, string category)
             {
                 string shown = null;
-                var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                timer.Tick += (o, e) =>
+                WhenShown<Configuration.Presentation.ConfigurationDialog>(dialog =>
                 {
-                    var dialog = Application.OpenForms.OfType<Configuration.Presentation.ConfigurationDialog>().FirstOrDefault();
-                    if (dialog == null || !dialog.Visible)
-                        return;
-                    timer.Stop();
                     shown = Descendants(dialog).OfType<Workspace.Forms.GroupListBox>().First().SelectedItem.ToString().Split('|')[0];
                     dialog.Close();
-                };
-                timer.Start();
+                });
                 main.ShowOptionsDialog(category);
                 return shown;
             }
