@@ -1,12 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using DWLManager.Configuration;
 using DWLManager.DownloadManager;
 using DWLManager.DownloadManager.Configuration;
+using DWLManager.DownloadManager.FileSystem.Disk;
 using DWLManager.DownloadManager.Network;
 using DWLManager.DownloadManager.Network.ObjectModel;
+using DWLManager.DownloadManager.Network.Protocols.Http;
 using Xunit;
 
 namespace DWLManager.Tests
@@ -274,6 +277,37 @@ namespace DWLManager.Tests
             {
                 queue.DownloadStopped -= count;
                 queue.DownloadTagChanged -= count;
+            }
+        }
+
+        [Fact]
+        public void HighPriorityConnectionNeverWaitsAndLowWaitsForTheOthers()
+        {
+            TestEnvironment.Register();
+            var queue = QueueManager.Instance;
+            Func<DownloadPriority, int> delay = priority =>
+            {
+                var download = NewDownload(new Uri("foo://host/file.zip"), NewFolder());
+                download.GeneralOptions.Priority = priority;
+                var process = new DownloadProcess();
+                process.Initialize(Guid.NewGuid(), download, new RecordingLog(), new RecordingIndicator(), new DiskFileSystem());
+                var correctPriority = typeof(DownloadConnection).GetMethod("CorrectPriority", BindingFlags.NonPublic | BindingFlags.Instance);
+                return (int)correctPriority.Invoke(new HttpDownloadConnection(process), new object[] { TimeSpan.FromMilliseconds(10) });
+            };
+            // The queue's timer clears the counters under this lock on every pass.
+            lock (queue.Queue)
+            {
+                queue.Statistics.ActiveDownloadsHighPriority = 1;
+                queue.Statistics.ActiveDownloadsLowPriority = 1;
+                try
+                {
+                    Assert.Equal(0, delay(DownloadPriority.High));
+                    Assert.True(delay(DownloadPriority.Low) > 0);
+                }
+                finally
+                {
+                    queue.Statistics.Clear();
+                }
             }
         }
     }

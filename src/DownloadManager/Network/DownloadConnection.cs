@@ -323,12 +323,12 @@ namespace DWLManager.DownloadManager.Network {
         protected virtual int CorrectPriority(TimeSpan waitSpan) {
             // Floored at 1 ms so the products below are never zeroed by a short span.
             int currentSpan = ((int)waitSpan.TotalMilliseconds <= 0) ? 1 : (int)waitSpan.TotalMilliseconds;
-            int priorityBase = (this.Properties.GeneralOptions.Priority == DownloadPriority.High) ? 5 :
+            int priorityBase = (this.Properties.GeneralOptions.Priority == DownloadPriority.Low) ? 5 :
                 ((this.Properties.GeneralOptions.Priority == DownloadPriority.Normal) ? 2 : 0);
 
-            // Delay grows with the number of other active downloads. E.g. High (base 5), 1 high
+            // Delay grows with the number of other active downloads. E.g. Low (base 5), 1 high
             // and 2 normal active, 10 ms span: 1*5*2*10 + 2*5*10 = 200 ms. Normal skips the second
-            // term; Low has base 0 and never waits.
+            // term; High has base 0 and never waits.
             int weightOffset =
                 QueueManager.Instance.Statistics.ActiveDownloadsHighPriority * priorityBase * 2 * currentSpan +
                 QueueManager.Instance.Statistics.ActiveDownloadsNormalPriority * priorityBase * currentSpan * (this.Properties.GeneralOptions.Priority != DownloadPriority.Normal ? 1 : 0);
