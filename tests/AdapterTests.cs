@@ -4,7 +4,10 @@ using System.Linq;
 using System.Net;
 using DWLManager.Core.Network;
 using DWLManager.DownloadManager.Configuration;
+using DWLManager.DownloadManager.Network;
+using DWLManager.DownloadManager.Network.Adapters;
 using DWLManager.DownloadManager.Network.ObjectModel;
+using DWLManager.DownloadManager.Network.Protocols.Http;
 using Xunit;
 
 namespace DWLManager.Tests
@@ -38,8 +41,8 @@ namespace DWLManager.Tests
             TestServer server = null;
             using (server = new TestServer(c =>
                 PathAndQuery(c) == "/videoplay?docid=123"
-                    ? TestServer.SendText(c, "var a = {videoUrl\\x3dhttp%3A%2F%2F127.0.0.1%3A" + server.Port + "%2Fmedia%2Fv.flv\\x26thumbnailUrl\\x3dx};")
-                    : PathAndQuery(c) == "/media/v.flv" && TestServer.SendFile(c, Video, true)))
+                    ? TestServer.SendText(c, "var a = {videoUrl\\x3dhttp%3A%2F%2F127.0.0.1%3A" + server.Port + "%2Fmedia%2Fv.flv%3Fid%3D32\\x26thumbnailUrl\\x3dx};")
+                    : PathAndQuery(c) == "/media/v.flv?id=32" && TestServer.SendFile(c, Video, true)))
             {
                 string folder = EngineTests.NewFolder();
                 var download = ThroughProxy(server, "http://video.google.com/videoplay?docid=123", folder);
@@ -135,14 +138,30 @@ namespace DWLManager.Tests
         }
 
         [Fact]
+        public void VbulletinWithoutCredentialsDownloadsTheAttachmentItself()
+        {
+            using (var server = new TestServer(c => PathAndQuery(c) == "/forum/attachment.php?id=1" && TestServer.SendFile(c, Video, false)))
+            {
+                string folder = EngineTests.NewFolder();
+                var download = EngineTests.NewDownload(server.Url("/forum/attachment.php?id=1"), folder);
+                download.NewName = "attachment.bin";
+
+                Assert.Equal("vbulletin", download.Adapter);
+                Assert.Equal(DownloadStatus.Finished, EngineTests.Run(download));
+                Assert.Equal(Video, File.ReadAllBytes(Path.Combine(folder, "attachment.bin")));
+                Assert.DoesNotContain(server.Requests, r => r.Contains("login.php"));
+            }
+        }
+
+        [Fact]
         public void DefaultAdapterSendsBackTheCookiesOfTheServer()
         {
             using (var server = new TestServer(c =>
             {
                 string cookie = c.Request.Headers["Cookie"];
-                if (cookie == null || !cookie.Contains("session=1"))
+                if (cookie == null || !cookie.Contains("session=MQ=="))
                 {
-                    c.Response.AddHeader("Set-Cookie", "session=1");
+                    c.Response.AddHeader("Set-Cookie", "session=MQ==");
                     return TestServer.SendText(c, "login first");
                 }
                 return TestServer.SendFile(c, Video, false);
@@ -158,6 +177,17 @@ namespace DWLManager.Tests
         }
 
         [Fact]
+        public void DefaultAdapterHasNoDiscoveryMethodWithoutHttpOptions()
+        {
+            var download = EngineTests.NewDownload(new Uri("ftp://127.0.0.1/v.flv"), EngineTests.NewFolder());
+            download.ProtocolOptions.RemoveAll(o => o is HttpOptions);
+            var adapter = new DefaultAdapter();
+            adapter.Initialize(new DownloadProcess { Properties = download });
+
+            Assert.Equal(string.Empty, adapter.DiscoveryMethod);
+        }
+
+        [Fact]
         public void RapidshareLogsInOverHttpsWhenTheCertificateIsAccepted()
         {
             TestEnvironment.Register();
@@ -166,7 +196,7 @@ namespace DWLManager.Tests
             {
                 status = 200;
                 extra = string.Empty;
-                if (url == "https://rapidshare.com/cgi-bin/premium.cgi" && method == "POST" && body.Contains("accountid=ann") && body.Contains("password=pw"))
+                if (url == "https://rapidshare.com/cgi-bin/premium.cgi" && method == "POST" && body.Contains("fileid=123&") && body.Contains("accountid=ann") && body.Contains("password=pw"))
                 {
                     extra = "Set-Cookie: enc=XYZ\r\n";
                     return new byte[0];
@@ -203,6 +233,20 @@ namespace DWLManager.Tests
                 {
                     options.FailOnCertificateErrors = CertificateErrors.RemoteCertificateChainErrors | CertificateErrors.RemoteCertificateNameMismatch | CertificateErrors.RemoteCertificateNotAvailable;
                 }
+            }
+        }
+
+        [Fact]
+        public void RapidshareWithoutAccountDownloadsTheFileItself()
+        {
+            using (var server = new TestServer(c => PathAndQuery(c) == "/files/123/set.zip" && TestServer.SendFile(c, Video, true)))
+            {
+                string folder = EngineTests.NewFolder();
+                var download = ThroughProxy(server, "http://rapidshare.com/files/123/set.zip", folder);
+
+                Assert.Equal("rapidshare", download.Adapter);
+                Assert.Equal(DownloadStatus.Finished, EngineTests.Run(download));
+                Assert.Equal(Video, File.ReadAllBytes(Path.Combine(folder, "set.zip")));
             }
         }
     }

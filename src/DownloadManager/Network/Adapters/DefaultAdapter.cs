@@ -91,9 +91,8 @@ namespace DWLManager.DownloadManager.Network.Adapters
 		{
 			get
 			{
-				// First throws when no HttpOptions exists, so the null check below never returns
-				// an empty method for a missing entry.
-				var options = Process.Properties.ProtocolOptions.First(o => o is HttpOptions);
+				// Without an HttpOptions entry, for example a non-HTTP download, the method is empty.
+				var options = Process.Properties.ProtocolOptions.FirstOrDefault(o => o is HttpOptions);
 				if (options == null)
 					return String.Empty;
 				return ((HttpOptions)options).SendGet ? "GET" : "HEAD";

@@ -73,18 +73,17 @@ namespace DWLManager.DownloadManager.Network.Adapters
         /// <param name="source">The source.</param>
         private void ParseProperties(String source)
         {
-            // The video URL is taken as the text between this marker and "thumbnailUrl" in the
-            // page.
-            const String KEY_START = "videoUrl";
+            // The video URL is taken as the text between "videoUrl\x3d" and "\x26thumbnailUrl"
+            // in the page, so the escaped '=' and '&' around it are left out.
+            const String KEY_START = "videoUrl\\x3d";
 
             // pickup the VAR_DATA key...
             var prop = source.Substring(source.IndexOf(KEY_START) + KEY_START.Length);
 
             // pickup the var_input token and discard the rest...
-            var url = prop.Substring(0, prop.IndexOf("thumbnailUrl"));
+            var url = prop.Substring(0, prop.IndexOf("\\x26thumbnailUrl"));
 
-            // discard ascci characters found in the url...
-            this.VideoUrl = new Uri(HttpUtility.UrlDecode(url.Trim('\\', 'x', '3', 'd', '2', '6')));
+            this.VideoUrl = new Uri(HttpUtility.UrlDecode(url));
         }
 
         /// <summary>

@@ -103,8 +103,8 @@ namespace DWLManager.DownloadManager.Network.Adapters
             // pickup the var_input token and discard the rest...
             var url = prop.Substring(0, prop.IndexOf(">"));
 
-            // discard = and & characters...
-            var values = HttpUtility.UrlDecode(url.Trim('=', '&', '"')).Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
+            // discard = and & characters; each value is decoded after the split...
+            var values = url.Trim('=', '&', '"').Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
 
             // load each variable...
             foreach (var value in values)
@@ -120,7 +120,7 @@ namespace DWLManager.DownloadManager.Network.Adapters
                 {
                     // add parameter to the collection if it does not exists...
                     if (!this.Properties.ContainsKey(name = item[0].Trim(' ')))
-                        this.Properties.Add(name, item[1].Trim(' '));
+                        this.Properties.Add(name, HttpUtility.UrlDecode(item[1].Trim(' ')));
                 }
             }
         }

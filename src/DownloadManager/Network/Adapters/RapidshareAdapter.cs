@@ -49,9 +49,10 @@ namespace DWLManager.DownloadManager.Network.Adapters
 				// log in
 				string href = this.DownloadUrl.OriginalString;
 				int lastSlashInd = href.LastIndexOf("/");
+				int idInd = href.LastIndexOf("/", lastSlashInd - 1) + 1;
 
-				request.Form.SetField("fileid", href.Substring(href.Substring(0, lastSlashInd).LastIndexOf("/")));
-				request.Form.SetField("filename", href.Substring(lastSlashInd));
+				request.Form.SetField("fileid", href.Substring(idInd, lastSlashInd - idInd));
+				request.Form.SetField("filename", href.Substring(lastSlashInd + 1));
 				request.Form.SetField("accountid", this.Process.Properties.Credentials.UserName);
 				request.Form.SetField("password", this.Process.Properties.Credentials.Password);
 			}
@@ -75,7 +76,7 @@ namespace DWLManager.DownloadManager.Network.Adapters
 		{
 			get 
 			{
-				if (this.CookieString != null)
+				if (this.CookieString != null || !HasCredentials)
 					return this.Process.Properties.Url; // Returns the Download URI.
 				else
 					return new Uri(POST_URI); // Returns the login URI. The response will be the cookie.

@@ -52,9 +52,8 @@ namespace DWLManager.DownloadManager.Network.Adapters
             // mark the user agent so the session can be recognized...
             request.Request.UserAgent += String.Format("; AdapterHash={0}", this.UserAgentKey);
 
-            // Without a session, the login form is posted; this reads Credentials without a null
-            // check, so credentials must be present on this path.
-            if (String.IsNullOrEmpty(this.CookieString))
+            // Without a session, the login form is posted when credentials are given.
+            if (this.HasCredentials && String.IsNullOrEmpty(this.CookieString))
             {
                 // no session yet, post the login form...
                 request.Form = new HttpForm();
@@ -74,13 +73,14 @@ namespace DWLManager.DownloadManager.Network.Adapters
         }
 
         /// <summary>
-        /// Gets the url used for the discovery, which is the login page until a session exists.
+        /// Gets the url used for the discovery, which is the login page until a session exists
+        /// when credentials are given.
         /// </summary>
         /// <returns>The discovery url.</returns>
         private Uri ObtainDiscoveryUri()
         {
-            // Once a session exists, discovery goes to the file URL itself.
-            if (!String.IsNullOrEmpty(this.CookieString))
+            // Once a session exists, or without credentials, discovery goes to the file URL itself.
+            if (!this.HasCredentials || !String.IsNullOrEmpty(this.CookieString))
                 return Process.Properties.Url;
 
             var url = Process.Properties.Url.ToString();

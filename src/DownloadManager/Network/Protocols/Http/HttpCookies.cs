@@ -54,18 +54,20 @@ namespace DWLManager.DownloadManager.Network.Protocols.Http
 					{
 						ParseElement(dict, pv);
 					}
+					return;
 				}
 			}
 
-			// A pair with an empty value, such as "a=", splits into one chunk and is dropped.
-			if (chunks.Length == 2)
+			// A pair with an empty value, such as "a=", splits into one chunk and is dropped. The
+			// name ends at the first '='; the rest, '=' padding included, is the value.
+			if (chunks.Length >= 2)
 			{
 				string key = chunks[0].Trim();
 
 				// The first value for a key wins; later duplicates are ignored.
 				if (!dict.ContainsKey(key))
 				{
-					dict.Add(key, chunks[1].Trim());
+					dict.Add(key, element.Substring(element.IndexOf('=') + 1).Trim());
 				}
 			}
 		}
