@@ -17,7 +17,7 @@ namespace DWLManager.Tests
                 grid.Columns.Add("c" + i, "c" + i);
 
             var log = new GridLog(grid) { Active = true };
-            log.AddEntry(LogEntryType.Warning, "drwxr-x {dir}");
+            log.AddEntry(LogEntryType.Warning, "drwxr-x <{dir}>");
             log.AddEntry(new LogEntry(LogEntryType.Error, "first\r\nsecond", "Log.Message"));
             Assert.Equal(4, grid.Rows.Count);
 
@@ -32,7 +32,7 @@ namespace DWLManager.Tests
             string[] tab = SaveAs(LogSaveType.Tab).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(4, tab.Length);
             Assert.StartsWith("1\t", tab[0]);
-            Assert.EndsWith("\tdrwxr-x {dir}", tab[0]);
+            Assert.EndsWith("\tdrwxr-x <{dir}>", tab[0]);
             Assert.Equal("\t\t\tsecond", tab[3]);
 
             string csv = SaveAs(LogSaveType.Csv);
@@ -75,6 +75,7 @@ namespace DWLManager.Tests
             string html = SaveAs(LogSaveType.Html);
 
             Assert.StartsWith("<html><body><table border=1><tr><th>No.</th>", html);
+            Assert.Contains("<td>drwxr-x &lt;{dir}&gt;</td></tr>", html);
             Assert.Contains("</td></tr>\r\n<tr><td>2</td>", html);
             Assert.Contains("<tr><td colspan=3>&nbsp;</td><td>first<br>\r\nsecond<br></td></tr></table></body></html>", html);
         }

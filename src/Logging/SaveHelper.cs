@@ -1,4 +1,5 @@
 using System.IO;
+using System.Net;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Text;
@@ -104,7 +105,7 @@ namespace DWLManager.Logging
 			else
 			{
 				string number = tr.Cells[0].Value as string;
-				string message = (tr.Cells[3].Value as string).TrimStart();
+				string message = WebUtility.HtmlEncode((tr.Cells[3].Value as string).TrimStart());
 				
 				// A row with an empty number continues the previous message. The first such row
 				// opens a row with three empty columns and a cell, and later ones append to that
