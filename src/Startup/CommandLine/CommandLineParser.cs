@@ -54,10 +54,9 @@ namespace DWLManager.Startup.CommandLine
                     else
                     {
                         PropertyInfo pi;
-                        // Keys are stored lower-cased but the lookup is not lower-cased, so a
-                        // switch typed with capitals is reported as unrecognized. For example,
-                        // -URL does not match the key url.
-                        if (properties.TryGetValue(value.TrimStart('-', '/'), out pi))
+                        // Keys are stored lower-cased and the lookup is lower-cased too, so
+                        // -URL matches the key url.
+                        if (properties.TryGetValue(value.TrimStart('-', '/').ToLowerInvariant(), out pi))
                         {
                             // Boolean switches take no value; every other type waits for the next
                             // argument.

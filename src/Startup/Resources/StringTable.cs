@@ -69,7 +69,7 @@ namespace DWLManager.Startup.Resources
 							FileInfo file = GetFileForCulture(Language);
 							if (file.Exists)
 							{
-								XmlReader xr = XmlReader.Create(file.Open(FileMode.Open));
+								XmlReader xr = XmlReader.Create(file.Open(FileMode.Open), new XmlReaderSettings { CloseInput = true });
 								using (xr) Read(xr, strings);
 							}
 							else
