@@ -123,13 +123,14 @@ namespace DWLManager.FtpManager {
 			int ind;
 			string destName = string.Empty;
 			name = linerest;
-			// a link's name may be followed by "->" and its destination
+			// a link's name may be followed by "->" and its destination, a path on the server
+			// that, when relative, starts from the link's folder
 			if(isLink) {
 				ind = linerest.IndexOf("->");
 				if(ind != -1) {
 					name = linerest.Substring(0, ind - 1);
 					destName = linerest.Substring(linerest.IndexOf("->") + 3);
-					cuu = destName;
+					cuu = new Uri(new Uri(Path.Combine(cuu, name)), destName).ToString();
 				}
 				else {
 					destName = name;

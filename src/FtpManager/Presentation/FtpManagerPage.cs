@@ -482,6 +482,7 @@ namespace DWLManager.FtpManager.Presentation
                 DownloadPage downloadPage = Config.Query<FtpManagerOptions>().DownloadAction == FtpDownloadAction.AlwaysNewWindow ? (DownloadPage) ((Main) ParentForm).LoadPage(Page.DownloadManager) : (DownloadPage) ((Main) ParentForm).ChangeCurrentPage(Page.DownloadManager);
                 downloadPage.AddDownloads(cfgDwlDialog.EnumerateDownloads(), Config.Query<DownloadManagerDisplayOptions>().QueueScroll > DownloadQueueScroll.Never);
             }
+            cfgDwlDialog.Dispose();
         }
 
         private void progressImage_Click(object sender, EventArgs e)
