@@ -462,5 +462,14 @@ namespace DWLManager.Tests
         {
             Assert.Equal("Hosts Explorer", InNewRun("OptionsPages"));
         }
+
+        [Fact]
+        public void GroupHeaderAtTheEndOfTheOptionsListSelectsTheItemAbove()
+        {
+            var box = new Workspace.Forms.GroupListBox();
+            box.Items.AddRange(new object[] { ">Hosts", "Hosts|0", ">Explorer" });
+            box.SelectedIndex = 2;
+            Assert.Equal(1, box.SelectedIndex);
+        }
     }
 }

@@ -22,8 +22,8 @@ namespace DWLManager.Workspace.Forms
 			base.OnSelectedIndexChanged (e);
 			if(SelectedIndex != -1) {
 				if(Items[SelectedIndex].ToString().StartsWith(">")) {
-					// We cannot select that item - it is a group header!
-					SelectedIndex = SelectedIndex + (moveUp && SelectedIndex > 1 ? -1 : 1);
+					// We cannot select that item - it is a group header! A header at the end steps up.
+					SelectedIndex = SelectedIndex + ((moveUp && SelectedIndex > 1) || SelectedIndex == Items.Count - 1 ? -1 : 1);
 				}
 			}
 		}
@@ -90,6 +90,7 @@ namespace DWLManager.Workspace.Forms
 			e.Graphics.DrawString(caption, sectionFont, SystemBrushes.ControlText,
 			                      e.Bounds.X + 2,
 			                      e.Bounds.Y + (e.Bounds.Height - txtSize.Height) / 2);
+			sectionFont.Dispose();
 		}
 		
 		#endregion
