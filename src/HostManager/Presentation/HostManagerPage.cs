@@ -218,6 +218,7 @@ namespace DWLManager.HostManager.Presentation
 
             // Reopens the dialog with the entered host so the input is kept; the return stops a
             // duplicate from being added.
+            hostProperties.Dispose();
             ShowHostDialog(hostProperties.Host, replace);
             return;
           }
@@ -228,6 +229,7 @@ namespace DWLManager.HostManager.Presentation
           hostGrid.Rows.Add(CreateRow(hostProperties.Host));
         }
       }
+      hostProperties.Dispose();
     }
 
     /// <summary>
