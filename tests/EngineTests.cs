@@ -281,6 +281,59 @@ namespace DWLManager.Tests
         }
 
         [Fact]
+        public void FailedDownloadIsRestartedOnlyAfterTheWaitingOneAboveIt()
+        {
+            TestEnvironment.Register();
+            var options = Config.Query<QueueManagerOptions>();
+            var queue = QueueManager.Instance;
+            var keys = new[] { Guid.NewGuid(), Guid.NewGuid() };
+            var started = new System.Collections.Concurrent.ConcurrentQueue<Guid>();
+            EventHandler<DownloadEventArgs> record = (o, e) => started.Enqueue(e.Key);
+            queue.DownloadStarted += record;
+            options.SuspendQueue = true;
+            try
+            {
+                var failed = NewDownload(new Uri("foo://host/failed.zip"), NewFolder());
+                failed.State.PreviousStatus = DownloadStatus.Failed;
+                queue.QueueDowload<DownloadProcess>(keys[0], NewDownload(new Uri("foo://host/waiting.zip"), NewFolder()), new RecordingIndicator(), new RecordingLog());
+                queue.QueueDowload<DownloadProcess>(keys[1], failed, new RecordingIndicator(), new RecordingLog());
+                options.AutoRestartFailed = true;
+                options.SuspendQueue = false;
+                for (int i = 0; i < 100 && started.IsEmpty; i++)
+                    Thread.Sleep(50);
+
+                Assert.Equal(keys[0], started.FirstOrDefault());
+            }
+            finally
+            {
+                options.SuspendQueue = options.AutoRestartFailed = false;
+                queue.DownloadStarted -= record;
+                foreach (var key in keys)
+                    queue.RemoveDownload(key);
+            }
+        }
+
+        [Fact]
+        public void DefaultFolderIsTheDownloadsFolderAlsoWhenItIsMissing()
+        {
+            TestEnvironment.Register();
+            string downloads = Path.Combine(Config.GetDefaultDirectory().FullName, "Downloads");
+            string aside = downloads + "-" + Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(downloads);
+            Directory.Move(downloads, aside);
+            try
+            {
+                Assert.Equal(downloads, new DownloadProcessOptions().DownloadPath);
+            }
+            finally
+            {
+                if (Directory.Exists(downloads))
+                    Directory.Delete(downloads);
+                Directory.Move(aside, downloads);
+            }
+        }
+
+        [Fact]
         public void HighPriorityConnectionNeverWaitsAndLowWaitsForTheOthers()
         {
             TestEnvironment.Register();

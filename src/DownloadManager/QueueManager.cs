@@ -187,9 +187,11 @@ namespace DWLManager.DownloadManager
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public void StopQueue()
         {
-            // Setting this flag stops the timer from starting any new download.
+            // Setting this flag stops the timer from starting any new download. The started
+            // downloads are read from the queue, since the timer rebuilds ActiveDownloads on its
+            // own thread.
             Terminating = true;
-            foreach (var process in ActiveDownloads)
+            foreach (var process in Queue.Values.Where(p => p.Status == DownloadStatus.Started))
             {
                 if (process.ConnectionInformation != null && process.ConnectionInformation.SupportRanges)
                 {
@@ -261,11 +263,10 @@ namespace DWLManager.DownloadManager
             sortedList.AddRange(queued.OrderBy(p => p.Position));
             foreach (var process in sortedList)
             {
-                // A Default process is chosen only if nothing has been chosen yet, so the lowest
-                // position wins. A Failed process, when auto-restart is on, replaces any earlier
-                // choice, so the last failed one in queue order wins.
-                if ((preffered == null && process.Status == DownloadStatus.Default) ||
-                    (process.Status == DownloadStatus.Failed && autoRestart))
+                // A Default process, or a Failed one when auto-restart is on, is chosen only if
+                // nothing has been chosen yet, so the lowest position wins.
+                if (preffered == null && (process.Status == DownloadStatus.Default ||
+                    (process.Status == DownloadStatus.Failed && autoRestart)))
                 {
                     preffered = process;
                 }

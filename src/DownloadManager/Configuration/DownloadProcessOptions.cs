@@ -68,11 +68,11 @@ namespace DWLManager.DownloadManager.Configuration
                         if (string.IsNullOrEmpty(_downloadPath))
                         {
                             var directory = Config.GetDefaultDirectory();
-                            // EnsureExists creates the directory with its Downloads subdirectory
-                            // first, so there is a first subdirectory to take.
+                            // EnsureExists creates a missing directory with its Downloads
+                            // subdirectory; an existing directory gets it here when it lacks it.
                             Config.EnsureExists(directory);
 
-                            _downloadPath = directory.GetDirectories()[0].FullName;
+                            _downloadPath = directory.CreateSubdirectory("Downloads").FullName;
                         }
                 return _downloadPath;
             }
