@@ -364,6 +364,45 @@ namespace DWLManager.Tests
                 return OptionsPageFor(main, "Host Manager") + " " + OptionsPageFor(main, Startup.Resources.StringTable.GetString("FtpManagerOptions.ShortName"));
             }
 
+            /// <summary>
+            /// Shows the add dialog, gives what the action reads once it is shown, and cancels it.
+            /// </summary>
+            private static string InAddDialog(Main main, ConfigureDownloadDialog dialog, Func<ConfigureDownloadDialog, string> action)
+            {
+                string result = null;
+                WhenShown<ConfigureDownloadDialog>(shown =>
+                {
+                    result = action(shown);
+                    shown.Close();
+                });
+                using (dialog)
+                    dialog.ShowDialog(main);
+                return result;
+            }
+
+            private static GeneralPropertiesControl Shown(ConfigureDownloadDialog dialog)
+            {
+                return Descendants(dialog).OfType<GeneralPropertiesControl>().Single();
+            }
+
+            public string AddDialog(Main main)
+            {
+                return string.Join(" | ",
+                    InAddDialog(main, new ConfigureDownloadDialog(false), dialog =>
+                    {
+                        Shown(dialog).Link = "http://host/a.zip\r\nhttp://host/b.zip";
+                        return dialog.DownloadCount + " " + dialog.SingleLinkMode;
+                    }),
+                    InAddDialog(main, new ConfigureDownloadDialog(false), dialog =>
+                    {
+                        Shown(dialog).Link = "abc";
+                        Shown(dialog).Link = "abc\r\n";
+                        return dialog.DownloadCount + " " + Shown(dialog).Link;
+                    }),
+                    InAddDialog(main, new ConfigureDownloadDialog(new[] { new DownloadProperties { Url = new Uri("ftp://ftp:ftp@ftp.host.net/a.zip") } }),
+                        dialog => Shown(dialog).Link));
+            }
+
             public string Queue(Main main)
             {
                 var page = (DownloadPage)main.CurrentPage;
@@ -455,6 +494,14 @@ namespace DWLManager.Tests
         public void FtpExplorerBrowsesFoldersAndReportsRefusedLogins()
         {
             Assert.Equal("a.bin,sub b.txt a.bin,sub refused /pub/,/=ann refused", InNewRun("FtpBrowse"));
+        }
+
+        [Fact]
+        public void AddDialogListsPastedLinksKeepsAnInvalidLinkAndKeepsALoginInItsLink()
+        {
+            // Two pasted links show the list; a line break after an invalid link adds no empty
+            // download; a login whose name is also in the host leaves the link as it is.
+            Assert.Equal("2 False | 1 abc | ftp://ftp:ftp@ftp.host.net/a.zip", InNewRun("AddDialog"));
         }
 
         [Fact]

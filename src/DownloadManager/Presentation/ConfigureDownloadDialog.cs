@@ -345,6 +345,9 @@ namespace DWLManager.DownloadManager.Presentation
 
         private void AddEmptyDownload()
         {
+            // As when another link is selected, an invalid current download keeps the focus.
+            if (!this.Validate()) return;
+
             DownloadProperties prop = new DownloadProperties();
             
             // The current download's control supplies the analyzer, so CurrentDownload must
@@ -359,8 +362,7 @@ namespace DWLManager.DownloadManager.Presentation
             BuildLinkList();
 
             // Selecting the new last item runs linksList_SelectedIndexChanged. It switches
-            // CurrentDownload to the new item only if the current one validates; otherwise the
-            // selection reverts and the focus call below goes to the current control.
+            // CurrentDownload to the new item, since the current one validated above.
             linksList.SelectedIndex = linksList.Items.Count - 1;
 
             // Activar la caja de enlaces
@@ -387,23 +389,21 @@ namespace DWLManager.DownloadManager.Presentation
 
                 this.PropertyControls[CurrentDownload].DisableAutoUpdate = false;
 
+                // Several links show the list, so each of them can be selected.
+                this.SingleLinkMode = _downloads.Count == 1;
                 this.linksList.SelectedIndex = linksList.Items.Count - 1;
             }
         }
 
-        private void acceptButton_Click(Object sender, EventArgs e)
-        {
-            if (this.applyAllCheckBox.Checked) this.ApplyCurrentSettingsForAll();
-        }
-
         private void ConfigureDownloadDialog_FormClosing(Object sender, FormClosingEventArgs e)
         {
-            // acceptButton has DialogResult OK, so its Click handler, which may copy settings to
-            // all downloads, runs before this one. On OK an invalid current download cancels the
-            // close. Cancel closes without applying anything.
+            // On OK an invalid current download cancels the close; a valid one applies each
+            // control to its download, and then the current settings to all downloads when asked,
+            // so that nothing overwrites the copies. Cancel closes without applying anything.
             if (this.DialogResult == DialogResult.OK && CurrentDownload != null && this.Validate())
             {
                 this.ApplyChanges();
+                if (this.applyAllCheckBox.Checked) this.ApplyCurrentSettingsForAll();
             }
             else if (this.DialogResult == DialogResult.OK)
             {
@@ -671,7 +671,6 @@ namespace DWLManager.DownloadManager.Presentation
             this.acceptButton.TabIndex = 100;
             this.acceptButton.Text = "AddDownload.AcceptButton";
             this.acceptButton.UseVisualStyleBackColor = true;
-            this.acceptButton.Click += new EventHandler(this.acceptButton_Click);
             // 
             // cancelButton
             // 

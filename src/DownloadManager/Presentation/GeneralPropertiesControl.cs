@@ -106,22 +106,26 @@ namespace DWLManager.DownloadManager.Presentation
                 && !string.IsNullOrEmpty(link.UserInfo))
             {
                 // Writing linkTextBox.Text below would otherwise start a full link analysis, and
-                // that analysis writes the credential boxes again.
+                // that analysis writes the credential boxes again. The earlier value comes back
+                // afterwards, as the analysis itself writes these boxes with it set.
+                bool disableAutoUpdate = this.DisableAutoUpdate;
                 this.DisableAutoUpdate = true;
 
                 if (!string.IsNullOrEmpty(this.passwordTextBox.Text)
                     && !string.IsNullOrEmpty(this.userNameTextBox.Text))
                 {
-                    this.linkTextBox.Text = this.linkTextBox.Text.Replace(link.UserInfo,
-                        string.Format("{0}:{1}", userNameTextBox.Text, passwordTextBox.Text));
+                    // The user info is matched with its "@", so a name that also appears in the
+                    // host or path is replaced only before the host.
+                    this.linkTextBox.Text = this.linkTextBox.Text.Replace(link.UserInfo + "@",
+                        string.Format("{0}:{1}@", userNameTextBox.Text, passwordTextBox.Text));
                 }
                 else if (!string.IsNullOrEmpty(this.userNameTextBox.Text))
                 {
                     // if user wants to delete credentials.
-                    this.linkTextBox.Text = this.linkTextBox.Text.Replace(link.UserInfo, this.userNameTextBox.Text);
+                    this.linkTextBox.Text = this.linkTextBox.Text.Replace(link.UserInfo + "@", this.userNameTextBox.Text + "@");
                 }
 
-                this.DisableAutoUpdate = false;
+                this.DisableAutoUpdate = disableAutoUpdate;
             }
         }
 
@@ -334,6 +338,9 @@ namespace DWLManager.DownloadManager.Presentation
                 catch (ArgumentException)
                 {
                 }
+                catch (NotSupportedException)
+                {
+                }
 
                 // Check if folder exists in the system.
                 if (folderInfo == null || !folderInfo.Exists)
@@ -532,7 +539,7 @@ namespace DWLManager.DownloadManager.Presentation
         /// <value>The adapter.</value>
         public string Adapter
         {
-            get { return ((IconListEntry)this.adapterCombo.SelectedItem).Value.ToString(); }
+            get { return ((IconListEntry)this.adapterCombo.SelectedItem)?.Value.ToString(); }
             set
             {
                 // The list is filled on demand when this is set before any link analysis has run.
