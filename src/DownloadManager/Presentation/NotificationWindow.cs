@@ -42,8 +42,8 @@ namespace DWLManager.DownloadManager.Presentation
             using (LinearGradientBrush brush =
                 new LinearGradientBrush(ClientRectangle, color1, color2, LinearGradientMode.Vertical))
             {
-                e.Graphics.DrawRectangle(Pens.Gray, new Rectangle(ClientRectangle.X + 1, ClientRectangle.Y + 1, ClientRectangle.Width - 2, ClientRectangle.Height - 2));
                 e.Graphics.FillRectangle(brush, ClientRectangle);
+                e.Graphics.DrawRectangle(Pens.Gray, new Rectangle(ClientRectangle.X + 1, ClientRectangle.Y + 1, ClientRectangle.Width - 2, ClientRectangle.Height - 2));
             }
 
             // Display the contextual text.

@@ -55,13 +55,17 @@ namespace DWLManager.DownloadManager.Presentation
             if (!Validate())
                 return;
 
+            // The texts are read here, on the window's thread, as they were validated.
+            Uri page = new Uri(linkTextBox.Text);
+            string mask = maskTextBox.Text;
             Thread thread = new Thread(() => 
             {
-                Scan(new Uri(linkTextBox.Text), maskTextBox.Text); 
+                Scan(page, mask); 
             });
-            // The list is cleared before the scan starts, so new results are never appended to old
-            // ones.
+            // The list is cleared before the scan starts, and Crawl stays disabled until the scan
+            // ends, so new results are never appended to old ones.
             marque.Visible = true;
+            crawlButton.Enabled = false;
             linkListBox.Items.Clear();
             thread.Start();
         }
@@ -93,7 +97,7 @@ namespace DWLManager.DownloadManager.Presentation
             var list = scanner.Scan(page, mask);
 
             // Hide the progress animation.
-            marque.SafeExecute(() => { marque.Visible = false; });
+            marque.SafeExecute(() => { marque.Visible = false; crawlButton.Enabled = true; });
             // A null list means the scanner failed and its Error is shown; an empty list means no
             // link matched the mask.
             if (list == null || list.Count() == 0)
