@@ -63,4 +63,36 @@ namespace DWLManager.Tests
 
         public void ChangeAttribute<T>(Enum attribute, T value) { }
     }
+
+    /// <summary>
+    /// An active connection that has ended by the time its stop request returns.
+    /// </summary>
+    internal sealed class StoppingConnection : IDownloadConnection
+    {
+        public StoppingConnection(IDownloadProcess process)
+        {
+            Process = process;
+        }
+
+        public IDownloadProcess Process { get; }
+
+        public bool Active { get; private set; } = true;
+
+        public bool Complete => false;
+
+        public Segment Segment { get; } = new Segment(1, 0, 100);
+
+        public void Initialize(Segment segment) { }
+
+        public void Start(IDownloadResponse response) { }
+
+        public void Stop()
+        {
+            Active = false;
+        }
+
+        public event EventHandler Finished { add { } remove { } }
+
+        public event EventHandler<ConnectionErrorEventArgs> ErrorOccured { add { } remove { } }
+    }
 }

@@ -110,6 +110,33 @@ namespace DWLManager.Tests
         }
 
         [Fact]
+        public void ServerThatRefusesRangesIsReadOverOneConnection()
+        {
+            byte[] data = Enumerable.Range(0, 3 * 1048576).Select(i => (byte)(i % 251)).ToArray();
+            TestEnvironment.Register();
+            var options = Config.Query<QueueManagerOptions>();
+            using (var server = new TestServer(c =>
+            {
+                c.Response.AddHeader("Accept-Ranges", "none");
+                return TestServer.SendFile(c, data, false);
+            }))
+            {
+                options.AccelerateFileSize = FileSize.MB1;
+                try
+                {
+                    string folder = NewFolder();
+
+                    Assert.Equal(DownloadStatus.Finished, Run(NewDownload(server.Url("/whole.bin"), folder)));
+                    Assert.Equal(data, File.ReadAllBytes(Path.Combine(folder, "whole.bin")));
+                }
+                finally
+                {
+                    options.AccelerateFileSize = FileSize.MB10;
+                }
+            }
+        }
+
+        [Fact]
         public void PausedDownloadResumesWhereItStopped()
         {
             byte[] data = Enumerable.Range(0, 1000000).Select(i => (byte)(i % 253)).ToArray();
@@ -177,6 +204,34 @@ namespace DWLManager.Tests
         }
 
         [Fact]
+        public void TrafficLimitSlowsTheDownload()
+        {
+            TestEnvironment.Register();
+            var options = Config.Query<QueueManagerOptions>();
+            using (var server = new TestServer(c => TestServer.SendFile(c, Small, false)))
+            {
+                options.TrafficUsage = TrafficUsage.Minimum;
+                try
+                {
+                    var indicator = new RecordingIndicator();
+                    var started = DateTime.MaxValue;
+
+                    Assert.Equal(DownloadStatus.Finished, Run(NewDownload(server.Url("/limited.bin"), NewFolder()), indicator, key =>
+                    {
+                        while (indicator.Total == 0)
+                            Thread.Sleep(10);
+                        started = DateTime.Now;
+                    }));
+                    Assert.True((DateTime.Now - started).TotalSeconds > 1);
+                }
+                finally
+                {
+                    options.TrafficUsage = TrafficUsage.Full;
+                }
+            }
+        }
+
+        [Fact]
         public void FailingServerIsRetriedUntilTheErrorLimit()
         {
             int requests = 0;
@@ -195,6 +250,30 @@ namespace DWLManager.Tests
 
                 Assert.Equal(DownloadStatus.Failed, Run(download));
                 Assert.Equal(11, requests);
+            }
+        }
+
+        [Fact]
+        public void ConnectionClosedEarlyIsResumed()
+        {
+            int requests = 0;
+            using (var server = new TestServer(c =>
+            {
+                // The download's first request ends a third of the way in.
+                if (Interlocked.Increment(ref requests) != 2)
+                    return TestServer.SendFile(c, Small, true);
+                c.Response.ContentLength64 = Small.Length;
+                c.Response.OutputStream.Write(Small, 0, 100000);
+                c.Response.Abort();
+                return true;
+            }))
+            {
+                string folder = NewFolder();
+                var download = NewDownload(server.Url("/cut.bin"), folder);
+                download.GeneralOptions.RetryTime = RetryTime.Sec1;
+
+                Assert.Equal(DownloadStatus.Finished, Run(download));
+                Assert.Equal(Small, File.ReadAllBytes(Path.Combine(folder, "cut.bin")));
             }
         }
 
@@ -362,6 +441,21 @@ namespace DWLManager.Tests
                     queue.Statistics.Clear();
                 }
             }
+        }
+
+        [Fact]
+        public void DroppedConnectionIsCountedOff()
+        {
+            var process = new DownloadProcess();
+            process.Initialize(Guid.NewGuid(), NewDownload(new Uri("foo://host/file.zip"), NewFolder()), new RecordingLog(), new RecordingIndicator(), new DiskFileSystem());
+            process.Connections.Add(new StoppingConnection(process));
+            process.Connections.Add(new StoppingConnection(process));
+            typeof(DownloadProcess).GetProperty("ActiveConnectionsCount").SetValue(process, 2);
+
+            Assert.True(process.DropConnection());
+            while (process.Busy)
+                Thread.Sleep(10);
+            Assert.Equal(1, process.ActiveConnectionsCount);
         }
     }
 }

@@ -168,7 +168,7 @@ namespace DWLManager.DownloadManager.Network {
         /// Reads the next section of data from the remote stream.
         /// </summary>
         private void ProcessSection() {
-            byte[] buffer = new byte[DownloadConnection.SECTION_SIZE];
+            byte[] buffer = new byte[this.SectionSize];
 
             int read = 0;
 
@@ -201,8 +201,11 @@ namespace DWLManager.DownloadManager.Network {
             }
 
             // A zero-byte read means the stream ended, or ReadStream found no readable stream;
-            // both finish the segment.
+            // both finish the segment, unless a segment of known length ended short, which is a
+            // failed read.
             if (read == 0) {
+                if (!info.ChunkedMode && this.Segment.Read < this.Segment.Length)
+                    throw new EndOfStreamException();
                 this.FinilizeConnection();
 
                 return;

@@ -362,8 +362,9 @@ namespace DWLManager.DownloadManager.Network
 			if (c.Active) {
 				c.Stop();
 				Logger.ReportImportant("ConnectionTerminated", c.Segment.Id, c.Segment.Offset, (c.Segment.Offset + c.Segment.Length));
+				return true;
 			}
-			return c.Active;
+			return false;
 		}
 		/// <summary>
 		/// Processes connection complete event

@@ -21,10 +21,9 @@ namespace DWLManager.DownloadManager.Network.Protocols.Http
             HttpHeaders result = new HttpHeaders();
             foreach (string key in headers.Keys)
             {
-                // Only the header's presence is checked, so even "Accept-Ranges: none" counts as
-                // range support.
+                // "Accept-Ranges: none" says the server refuses ranges.
                 if (string.Compare(key, "Accept-Ranges", true) == 0)
-                    result.SupportRanges = true;
+                    result.SupportRanges = string.Compare(headers[key], "none", true) != 0;
 
                 if (string.Compare(key, "Transfer-Encoding", true) == 0)
                 {
