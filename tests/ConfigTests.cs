@@ -1,7 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
 using DWLManager.Configuration;
+using DWLManager.Configuration.ComponentModel;
+using DWLManager.Configuration.Presentation;
 using DWLManager.Core.Network;
 using DWLManager.DownloadManager.Network.ObjectModel;
 using DWLManager.FtpManager.Configuration;
@@ -42,6 +49,32 @@ namespace DWLManager.Tests
                 return string.Join("|", log.ScrollRule, log.ErrorColor.Name, Config.Query<WorkspaceOptions>().PromptDialogs,
                     proxy.Credentials.FullUserName, proxy.Credentials.Password, item.Url, item.Credentials.UserName);
             }
+
+            /// <summary>
+            /// A group whose file is missing asks for a folder; the user cancels the dialog.
+            /// </summary>
+            public string LoadAfterCancel()
+            {
+                TestEnvironment.Register();
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (o, e) => Application.OpenForms.OfType<FilePathDialog>().ToList().ForEach(dialog => { timer.Stop(); dialog.Close(); });
+                timer.Start();
+                var log = (LogOptions)typeof(Config).GetMethod("ShowChangePathDialog", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new LogOptions() });
+                return log.ScrollRule.ToString();
+            }
+        }
+
+        public sealed class ListFirstOptions : Options
+        {
+            public ListFirstOptions()
+            {
+                Names = new List<string>();
+            }
+
+            [SaveRule(Rule = SaveRule.Collection, ChildType = typeof(string))]
+            public List<string> Names { get; private set; }
+
+            public int Count { get; set; }
         }
 
         private static T InNewRun<T>(Func<ProgramRun, T> action)
@@ -66,6 +99,48 @@ namespace DWLManager.Tests
 
             Assert.True(File.Exists(Path.Combine(folder, "config2.xml")));
             Assert.Equal(@"Never|Purple|RemoveHost|dom\bob|secret|ftp://host/pub/|ann", InNewRun(run => run.Load()));
+        }
+
+        [Fact]
+        public void CancelledFolderDialogKeepsTheSettingsOfTheDefaultFolder()
+        {
+            InNewRun(run => { run.Save(Config.GetDefaultDirectory().FullName); return 0; });
+
+            Assert.Equal("Never", InNewRun(run => run.LoadAfterCancel()));
+        }
+
+        [Fact]
+        public void CloneKeepsTheEnabledValues()
+        {
+            var options = new ProxyOptions();
+            options.AddEnabledValue("ProxyAddress");
+
+            Assert.True(options.Clone().IsEnabled("ProxyAddress"));
+        }
+
+        [Fact]
+        public void PlainValueDeclaredAfterACollectionIsSavedAndRead()
+        {
+            var options = new ListFirstOptions { Count = 3 };
+            options.Names.Add("a");
+            var text = new StringWriter();
+            using (var xml = XmlWriter.Create(text))
+                new OptionsSerializer().Write(options, xml);
+
+            var read = new ListFirstOptions();
+            new OptionsSerializer().Read(read, XmlReader.Create(new StringReader(text.ToString())));
+            Assert.Equal("3 a", read.Count + " " + string.Join(",", read.Names));
+        }
+
+        [Fact]
+        public void StoredSortByAColumnTheGridNoLongerHasIsSkipped()
+        {
+            var grid = new DataGridView();
+            grid.Columns.Add("Name", "Name");
+            ApplicationRegistry.SetValue("ConfigTests.SortedColumn", "Renamed");
+
+            typeof(EnvironmentViewState).GetMethod("LoadGridState", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { grid, "ConfigTests" });
+            Assert.Null(grid.SortedColumn);
         }
     }
 }

@@ -29,8 +29,9 @@ namespace DWLManager.Configuration
         {
             get
             {
-                // A stored value without a drive colon is taken as encoded with special-folder
-                // names and expanded here. With no registry value the default folder is used.
+                // A stored value with neither a drive colon nor a root is taken as encoded with
+                // special-folder names and expanded here. With no registry value the default
+                // folder is used.
                 string path = DecodeFolderPath(
                     ApplicationRegistry.GetValue<string>(
                         "ConfigFileLocation", GetDefaultDirectory().FullName));
@@ -256,8 +257,9 @@ namespace DWLManager.Configuration
 
         private static string EncodeFolderPath(string path)
         {
-            // A drive colon means the path was never encoded, so it is returned unchanged.
-            if (path.IndexOf(':') != -1)
+            // A path without a drive colon is already encoded, or has no drive as on Linux, so it
+            // is returned unchanged.
+            if (path.IndexOf(':') == -1)
                 return path;
 
             StringBuilder path1 = new StringBuilder(path.ToLower());
@@ -281,7 +283,8 @@ namespace DWLManager.Configuration
 
         private static string DecodeFolderPath(string path)
         {
-            if ((path.IndexOf(':') != -1))
+            // A drive colon or a root, as a Linux path has, means the path was never encoded.
+            if ((path.IndexOf(':') != -1) || Path.IsPathRooted(path))
                 return path;
 
             StringBuilder pp = new StringBuilder(path);
@@ -364,10 +367,12 @@ namespace DWLManager.Configuration
                     return instance;
             }
 
-            // On cancel or a failed load, the path is reset to the default folder and the current
-            // options are written there, so the next start finds a file.
+            // On cancel or a failed load, the path is reset to the default folder and the options
+            // are read from there; with no file there, the current options are written, so the
+            // next start finds one.
             ConfigPath = GetDefaultDirectory().FullName;
-            Save();
+            if (!LoadConfig(Path.Combine(ConfigPath, FILE_NAME), instance))
+                Save();
             return instance;
         }
 

@@ -154,7 +154,7 @@ namespace DWLManager.Configuration
             }
 
             var sortedColumn = ApplicationRegistry.GetValue<string>(string.Format("{0}.SortedColumn", key), null);
-            if (sortedColumn != null)
+            if (sortedColumn != null && gridView.Columns.Cast<DataGridViewColumn>().Any((c) => c.Name == sortedColumn))
             {
                 gridView.Sort(
                     gridView.Columns.Cast<DataGridViewColumn>().First((c) => c.Name == sortedColumn),

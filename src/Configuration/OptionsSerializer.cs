@@ -81,7 +81,8 @@ namespace DWLManager.Configuration
             }
 
             var refl = options.GetType();
-            var props = refl.GetProperties();
+            // Plain values are attributes of the element, so they go before any child element.
+            var props = refl.GetProperties().OrderBy(p => (SaveRuleAttribute.GetAttribute(p) ?? new SaveRuleAttribute()).Rule != SaveRule.Standard).ToArray();
 
             for (int i = 0; i < props.Length; i++ )
             {
@@ -145,7 +146,8 @@ namespace DWLManager.Configuration
                 ((Options)options).ReadEnabledValues(reader.GetAttribute("EnabledFields"));
             }
 
-            var props = options.GetType().GetProperties();
+            // Read in the order written: the attributes first, then the child elements.
+            var props = options.GetType().GetProperties().OrderBy(p => (SaveRuleAttribute.GetAttribute(p) ?? new SaveRuleAttribute()).Rule != SaveRule.Standard).ToArray();
             for (int i = 0; i < props.Length; i++)
             {
                 var pi = props[i];

@@ -32,8 +32,8 @@ namespace DWLManager.Configuration.ComponentModel
         public Options Clone ( )
         {
             Options options = (Options)MemberwiseClone ();
-            // The public Clone gives the copy an empty list. Enabled values are not copied.
-            options.enabledValues = new List<string> ();
+            // The public Clone gives the copy a list of its own, holding the same enabled values.
+            options.enabledValues = new List<string> ( enabledValues );
 
             return options;
         }
