@@ -21,7 +21,7 @@ namespace DWLManager.Core.Network
 
         public override string ToString()
         {
-            return string.Format("user={0};password={1}", FullUserName, Password);
+            return string.Format("user={0};password=********", FullUserName);
         }
 
         public string FullUserName
