@@ -289,7 +289,9 @@ namespace DWLManager.Configuration
 
             StringBuilder pp = new StringBuilder(path);
 
-            foreach (int num in Enum.GetValues(typeof(Environment.SpecialFolder)))
+            // Names are expanded in the descending order encoding used, so a name such as
+            // CommonApplicationData goes before the ApplicationData it contains.
+            foreach (int num in ((int[])Enum.GetValues(typeof(Environment.SpecialFolder))).OrderByDescending(n => n))
             {
                 string str = ((Environment.SpecialFolder)num).ToString();
                 // Expansion lower-cases the folder path. This matches the lower-cased form that
