@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
@@ -56,9 +55,7 @@ namespace DWLManager.Tests
             public string LoadAfterCancel()
             {
                 TestEnvironment.Register();
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += (o, e) => Application.OpenForms.OfType<FilePathDialog>().ToList().ForEach(dialog => { timer.Stop(); dialog.Close(); });
-                timer.Start();
+                ProgramTests.ProgramRun.WhenShown<FilePathDialog>(dialog => dialog.Close());
                 var log = (LogOptions)typeof(Config).GetMethod("ShowChangePathDialog", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new LogOptions() });
                 return log.ScrollRule.ToString();
             }

@@ -154,7 +154,7 @@ namespace DWLManager.Tests
             /// Once a dialog of this type is shown, as a modal dialog opened by the next step,
             /// hands it to the action.
             /// </summary>
-            private static void WhenShown<T>(Action<T> action) where T : Form
+            internal static void WhenShown<T>(Action<T> action) where T : Form
             {
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (o, e) =>

@@ -81,8 +81,7 @@ namespace DWLManager.Configuration
             }
 
             var refl = options.GetType();
-            // Plain values are attributes of the element, so they go before any child element.
-            var props = refl.GetProperties().OrderBy(p => (SaveRuleAttribute.GetAttribute(p) ?? new SaveRuleAttribute()).Rule != SaveRule.Standard).ToArray();
+            var props = GetPropertiesInSaveOrder(refl);
 
             for (int i = 0; i < props.Length; i++ )
             {
@@ -146,8 +145,7 @@ namespace DWLManager.Configuration
                 ((Options)options).ReadEnabledValues(reader.GetAttribute("EnabledFields"));
             }
 
-            // Read in the order written: the attributes first, then the child elements.
-            var props = options.GetType().GetProperties().OrderBy(p => (SaveRuleAttribute.GetAttribute(p) ?? new SaveRuleAttribute()).Rule != SaveRule.Standard).ToArray();
+            var props = GetPropertiesInSaveOrder(options.GetType());
             for (int i = 0; i < props.Length; i++)
             {
                 var pi = props[i];
@@ -168,6 +166,16 @@ namespace DWLManager.Configuration
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Gets the properties in the order they are written and read: plain values are attributes
+        /// of the element, so they go before any child element. The sort is stable, so the declared
+        /// order holds otherwise.
+        /// </summary>
+        private static PropertyInfo[] GetPropertiesInSaveOrder(Type type)
+        {
+            return type.GetProperties().OrderBy(p => (SaveRuleAttribute.GetAttribute(p) ?? new SaveRuleAttribute()).Rule != SaveRule.Standard).ToArray();
+        }
 
         /// <summary>
         /// Writes the specified values.
