@@ -24,8 +24,8 @@ namespace DWLManager.Core.Runtime
             // The delay runs on the new thread, so the caller is not blocked. A delay of zero or
             // less starts ts at once. A new Thread is a foreground thread, so it keeps the process
             // alive until it ends.
-            Thread index = new Thread(delay > 0 ? new ThreadStart(() => { Thread.Sleep(delay); ts(); }) : ts);
-            index.Start();
+            Thread thread = new Thread(delay > 0 ? new ThreadStart(() => { Thread.Sleep(delay); ts(); }) : ts);
+            thread.Start();
         }
 
         protected void Sleep(int delay)
