@@ -1,11 +1,11 @@
 namespace DWLManager.Core.Runtime
 {
     /// <summary>
-    /// V is the name type and K the value type, which reverses the usual key/value letters.
+    /// A name with the value it stands for.
     /// </summary>
-    public struct ValuePair<V, K>
+    public struct ValuePair<TName, TValue>
     {
-        public ValuePair(V name, K value)
+        public ValuePair(TName name, TValue value)
             : this()
         {
             this.Name = name;
@@ -18,8 +18,8 @@ namespace DWLManager.Core.Runtime
             return Name as string;
         }
 
-        public V Name { get; private set; }
+        public TName Name { get; private set; }
 
-        public K Value { get; private set; }
+        public TValue Value { get; private set; }
     }
 }
