@@ -348,10 +348,8 @@ namespace DWLManager.Logging
 				 * Workaround for block not shown on screen
 				 */
 
-				DataGridViewAdvancedCellBorderStyle noborder = DataGridViewAdvancedCellBorderStyle.Outset;
-				
 				// Single-line entries get an outset border on all four sides.
-				cell.Left = cell.Right = cell.Bottom = cell.Top = noborder;
+				cell.Left = cell.Right = cell.Bottom = cell.Top = DataGridViewAdvancedCellBorderStyle.Outset;
 			}
 			cell.Style.ForeColor = color;
 			cell.Style.Alignment = DataGridViewContentAlignment.TopLeft;
