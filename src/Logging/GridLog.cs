@@ -172,7 +172,7 @@ namespace DWLManager.Logging
 			{
 				// True only for the last line actually shown, which is capped at 50, so a 60-line
 				// message still closes its frame on line 50.
-				bool paint = (Math.Min(lines.Length, 50) - 1) == idx;
+				bool lastLine = (Math.Min(lines.Length, 50) - 1) == idx;
 				
 				string msg = lines[idx];
 				DataGridViewRow row = new DataGridViewRow();
@@ -181,13 +181,13 @@ namespace DWLManager.Logging
 				Color color = entry.Type == LogEntryType.Error ? conf.ErrorColor : entry.Type == LogEntryType.Warning ? conf.WarningColor : entry.Type == LogEntryType.Verbose ? conf.VerboseColor : entry.Type == LogEntryType.Important ? conf.ImportantColor : entry.Type == LogEntryType.Success ? conf.SuccessColor : conf.InformationColor;
 				
 				// The fourth argument to CreateCell is the column index, and the cell's "paint"
-				// parameter gets lines.Length > 1 while its "last" parameter gets the local paint
+				// parameter gets lines.Length > 1 while its "last" parameter gets the local lastLine
 				// flag. So every line of a multi-line entry is framed, and only the final shown
 				// line gets a bottom border.
-				row.Cells.Add(CreateCell(color, firstLine ? (++messageCount).ToString() : string.Empty, lines.Length > 1, 0, paint, idx == 0, !string.IsNullOrEmpty(entry.Header)));
-				row.Cells.Add(CreateCell(color, firstLine ? DateTime.Now.ToString(StringTable.GetString("General.DateFormat")) : string.Empty, lines.Length > 1, 1, paint, idx == 0, !string.IsNullOrEmpty(entry.Header)));
-				row.Cells.Add(CreateCell(color, firstLine ? DateTime.Now.ToLongTimeString() : string.Empty, lines.Length > 1, 2, paint, idx == 0, !string.IsNullOrEmpty(entry.Header)));
-				row.Cells.Add(CreateCell(color, msg, lines.Length > 1, 3, paint, idx == 0, !string.IsNullOrEmpty(entry.Header)));
+				row.Cells.Add(CreateCell(color, firstLine ? (++messageCount).ToString() : string.Empty, lines.Length > 1, 0, lastLine, idx == 0, !string.IsNullOrEmpty(entry.Header)));
+				row.Cells.Add(CreateCell(color, firstLine ? DateTime.Now.ToString(StringTable.GetString("General.DateFormat")) : string.Empty, lines.Length > 1, 1, lastLine, idx == 0, !string.IsNullOrEmpty(entry.Header)));
+				row.Cells.Add(CreateCell(color, firstLine ? DateTime.Now.ToLongTimeString() : string.Empty, lines.Length > 1, 2, lastLine, idx == 0, !string.IsNullOrEmpty(entry.Header)));
+				row.Cells.Add(CreateCell(color, msg, lines.Length > 1, 3, lastLine, idx == 0, !string.IsNullOrEmpty(entry.Header)));
 				rows.Add(row);
 				
 				// When Closed is set, rows are still kept in the list, so a later Save or FillGrid
