@@ -262,23 +262,23 @@ namespace DWLManager.Configuration
             if (path.IndexOf(':') == -1)
                 return path;
 
-            StringBuilder path1 = new StringBuilder(path.ToLower());
+            StringBuilder encoded = new StringBuilder(path.ToLower());
             // Special folders are replaced in descending enum order. The order decides which name
             // wins when one folder path contains another.
-            List<int> integerList = new List<int>((int[])Enum.GetValues(typeof(Environment.SpecialFolder)));
-            integerList.Sort((Comparison<int>)((x, y) => y - x));
+            List<int> folders = new List<int>((int[])Enum.GetValues(typeof(Environment.SpecialFolder)));
+            folders.Sort((x, y) => y - x);
 
-            foreach (int num in integerList)
+            foreach (int folder in folders)
             {
-                string str1 = ((Environment.SpecialFolder)num).ToString();
-                string str2 = Environment.GetFolderPath((Environment.SpecialFolder)num).ToLower();
+                string folderName = ((Environment.SpecialFolder)folder).ToString();
+                string folderPath = Environment.GetFolderPath((Environment.SpecialFolder)folder).ToLower();
                 // Folders that do not exist on this machine give an empty path. Replacing an empty
                 // string would throw, so they are skipped.
-                if (str2.Length > 0)
-                    path1.Replace(str2, str1);
+                if (folderPath.Length > 0)
+                    encoded.Replace(folderPath, folderName);
             }
 
-            return path1.ToString();
+            return encoded.ToString();
         }
 
         private static string DecodeFolderPath(string path)
@@ -287,19 +287,19 @@ namespace DWLManager.Configuration
             if ((path.IndexOf(':') != -1) || Path.IsPathRooted(path))
                 return path;
 
-            StringBuilder pp = new StringBuilder(path);
+            StringBuilder decoded = new StringBuilder(path);
 
             // Names are expanded in the descending order encoding used, so a name such as
             // CommonApplicationData goes before the ApplicationData it contains.
-            foreach (int num in ((int[])Enum.GetValues(typeof(Environment.SpecialFolder))).OrderByDescending(n => n))
+            foreach (int folder in ((int[])Enum.GetValues(typeof(Environment.SpecialFolder))).OrderByDescending(n => n))
             {
-                string str = ((Environment.SpecialFolder)num).ToString();
+                string folderName = ((Environment.SpecialFolder)folder).ToString();
                 // Expansion lower-cases the folder path. This matches the lower-cased form that
                 // encoding produced.
-                pp.Replace(str, Environment.GetFolderPath((Environment.SpecialFolder)num).ToLower());
+                decoded.Replace(folderName, Environment.GetFolderPath((Environment.SpecialFolder)folder).ToLower());
             }
 
-            return pp.ToString();
+            return decoded.ToString();
         }
         #endregion
 
