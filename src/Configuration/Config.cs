@@ -235,11 +235,9 @@ namespace DWLManager.Configuration
 
         internal static DirectoryInfo GetDefaultDirectory()
         {
-            DirectoryInfo directory = new DirectoryInfo(Path.Combine(
+            return new DirectoryInfo(Path.Combine(
                 Environment.GetFolderPath(Environment.SpecialFolder.Personal),
                 "VeldaRia Download Manager"));
-
-            return directory;
         }
 
         internal static void EnsureExists(DirectoryInfo dir)
