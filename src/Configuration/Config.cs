@@ -130,7 +130,7 @@ namespace DWLManager.Configuration
                     {
                         Category = attribute.Category,
                         ShortName = attribute.ShortName,
-                        LogName = attribute.LongName,
+                        LongName = attribute.LongName,
                         Instance = (ComponentModel.Options)Activator.CreateInstance(type),
                         Hidden = attribute.Hidden,
                         Id = KeyOf(type)

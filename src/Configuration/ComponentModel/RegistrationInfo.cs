@@ -26,7 +26,7 @@ namespace DWLManager.Configuration.ComponentModel
         /// <summary>
         /// Gets or sets the long name displayed in the file menu view
         /// </summary>
-        public string LogName { get; set; }
+        public string LongName { get; set; }
 
         /// <summary>
         /// Gets or sets the short name displayed in the file menu view
