@@ -114,7 +114,7 @@ namespace DWLManager.Configuration
                 panel.RowStyles.Add(new RowStyle(SizeType.Absolute, 15.0f));
             }
 
-            var dependents = new Dictionary<string, IEditor>();
+            var editors = new Dictionary<string, IEditor>();
             var dependentControls = new Dictionary<EditorAttribute, Control>();
 
             // Iterate all properties
@@ -154,13 +154,13 @@ namespace DWLManager.Configuration
                         }
                         else if (!editor.SkipLabel)
                         {
-                            var l = new Label();
-                            l.AutoSize = true;
-                            l.Text = StringTable.GetString(editor.DisplayName) + ":";
-                            l.TabIndex = index++;
-                            l.Margin = new Padding(0, 12, 3, 0);
+                            var label = new Label();
+                            label.AutoSize = true;
+                            label.Text = StringTable.GetString(editor.DisplayName) + ":";
+                            label.TabIndex = index++;
+                            label.Margin = new Padding(0, 12, 3, 0);
 
-                            panel.Controls.Add(l, isHalf ? 0 : 2, panel.RowCount - span);
+                            panel.Controls.Add(label, isHalf ? 0 : 2, panel.RowCount - span);
                         }
 
                         // Create editor
@@ -171,12 +171,12 @@ namespace DWLManager.Configuration
                         ed.SetStandardValues(currentValue);
                         ed.Value = currentValue;
 
-                        Control dependent = (Control)ed;
-                        dependents.Add(ed.RelatedProperty.Name, ed);
+                        Control control = (Control)ed;
+                        editors.Add(ed.RelatedProperty.Name, ed);
 
                         if (!string.IsNullOrEmpty(editor.DependentOn) && editor.ValidationFunction != null)
                         {
-                            dependentControls.Add(editor, dependent);
+                            dependentControls.Add(editor, control);
                         }
 
                         if (editor.RequiresRestart)
@@ -186,36 +186,36 @@ namespace DWLManager.Configuration
 
                         if (checkBox != null)
                         {
-                            dependent.Enabled = optionClass.IsEnabled(pi.Name);
-                            checkBox.Checked = dependent.Enabled;
+                            control.Enabled = optionClass.IsEnabled(pi.Name);
+                            checkBox.Checked = control.Enabled;
 
                             checkBox.CheckedChanged += delegate(Object o, EventArgs ev)
                             {
-                                dependent.Enabled = checkBox.Checked;
-                                IEditor ee = ((IEditor)dependent);
+                                control.Enabled = checkBox.Checked;
+                                IEditor propertyEditor = ((IEditor)control);
                                 if (checkBox.Checked)
                                 {
-                                    optionClass.AddEnabledValue(ee.RelatedProperty.Name);
+                                    optionClass.AddEnabledValue(propertyEditor.RelatedProperty.Name);
                                 }
                                 else
                                 {
-                                    optionClass.RemoveEnabledValue(ee.RelatedProperty.Name);
+                                    optionClass.RemoveEnabledValue(propertyEditor.RelatedProperty.Name);
                                 }
                             };
                         }
 
-                        dependent.TabIndex = index++;
+                        control.TabIndex = index++;
                         if (editor.Height != 0)
                         {
-                            dependent.Height = editor.Height;
-                            dependent.Dock = DockStyle.Top;
+                            control.Height = editor.Height;
+                            control.Dock = DockStyle.Top;
                         }
                         else
                         {
-                            dependent.Dock = DockStyle.Top;
+                            control.Dock = DockStyle.Top;
                         }
 
-                        panel.Controls.Add(dependent, isHalf ? 0 : 2, panel.RowCount - span + 1);
+                        panel.Controls.Add(control, isHalf ? 0 : 2, panel.RowCount - span + 1);
 
                         if (span == 3)
                         {
@@ -234,7 +234,7 @@ namespace DWLManager.Configuration
 
                         if (editor.ColSpan)
                         {
-                            panel.SetColumnSpan(dependent, 3);
+                            panel.SetColumnSpan(control, 3);
 
                             // Only skip incrementation when ColSpan=false
                             half++;
@@ -244,17 +244,17 @@ namespace DWLManager.Configuration
                         {
                             IEditor edo;
 
-                            if (dependents.TryGetValue(dc.DependentOn, out edo))
+                            if (editors.TryGetValue(dc.DependentOn, out edo))
                             {
                                 var fun = (IValidationFunction)Activator.CreateInstance(dc.ValidationFunction);
-                                var cnt = dependentControls[dc];
+                                var dependentControl = dependentControls[dc];
 
                                 edo.ValueChanged += delegate(object o, EditorEventArgs ev)
                                 {
-                                    cnt.Enabled = fun.Validate(edo.Value);
+                                    dependentControl.Enabled = fun.Validate(edo.Value);
                                 };
 
-                                cnt.Enabled = fun.Validate(edo.Value);
+                                dependentControl.Enabled = fun.Validate(edo.Value);
                             }
                         }
                     }
