@@ -241,7 +241,7 @@ namespace DWLManager.Configuration
                         {
                             if (childType == typeof(string))
                             {
-                                var val = (string)reader.GetAttribute("Value");
+                                var val = reader.GetAttribute("Value");
                                 collection.Add(val);
                             }
                             else
@@ -354,7 +354,7 @@ namespace DWLManager.Configuration
         /// <param name="reader">The reader.</param>
         private object Read(PropertyInfo pi, XmlReader reader)
         {
-            var val = (string)reader.GetAttribute(pi.Name);
+            var val = reader.GetAttribute(pi.Name);
 
             var isCredentials = pi.PropertyType == typeof(Credentials);
 
@@ -366,8 +366,8 @@ namespace DWLManager.Configuration
 
             if (isCredentials)
             {
-                var domain = (string)reader.GetAttribute("Domain");
-                var userName = (string)reader.GetAttribute("UserName");
+                var domain = reader.GetAttribute("Domain");
+                var userName = reader.GetAttribute("UserName");
                 var password = this.UsePasswordEncryption ? Base64Decrypt(reader.GetAttribute("Password")) : reader.GetAttribute("Password");
 
                 return new Credentials(domain, userName, password);
