@@ -45,12 +45,12 @@ namespace DWLManager.Configuration.ComponentModel
         /// <remarks>Return False if <paramref name="value"/> already exits in list</remarks>
         public bool AddEnabledValue ( string value )
         {
-            bool result = enabledValues.Contains ( value );
-            if ( !result )
+            bool exists = enabledValues.Contains ( value );
+            if ( !exists )
                 enabledValues.Add ( value );
 
             // Returns true only when the value was newly added, so duplicates are refused.
-            return !result;
+            return !exists;
         }
 
         public bool RemoveEnabledValue ( string value )
@@ -77,12 +77,12 @@ namespace DWLManager.Configuration.ComponentModel
         /// <summary>
         /// Assigns multiple values on enabled values list
         /// </summary>
-        /// <param name="arr">splitted value by ',' character</param>
-        public void ReadEnabledValues(string arr)
+        /// <param name="values">splitted value by ',' character</param>
+        public void ReadEnabledValues(string values)
         {
             enabledValues.Clear();
-            if (!string.IsNullOrEmpty(arr))
-                enabledValues.AddRange(arr.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+            if (!string.IsNullOrEmpty(values))
+                enabledValues.AddRange(values.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
         }
     }
 }
