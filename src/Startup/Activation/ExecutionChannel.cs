@@ -50,12 +50,11 @@ namespace DWLManager.Startup.Activation
             // This URL must match the port name in ServiceChannel (user name plus
             // VeldaRiaDownloadManager) and the well-known object name registered there. Putting the
             // user name in it gives each Windows user a separate instance.
-            string envpath = "ipc://" + SystemInformation.UserName + "VeldaRiaDownloadManager/" + SystemInformation.UserName + "VeldaRiaDownloadManagerInstance";
-            string name = envpath;
+            string url = "ipc://" + SystemInformation.UserName + "VeldaRiaDownloadManager/" + SystemInformation.UserName + "VeldaRiaDownloadManagerInstance";
 
             // Activator.GetObject only builds a proxy and does not connect, so the Ping below is
             // what shows whether a server exists.
-            IActivationService service = (IActivationService)Activator.GetObject(typeof(IActivationService), name);
+            IActivationService service = (IActivationService)Activator.GetObject(typeof(IActivationService), url);
             try
             {
                 // Any failure, such as no pipe or access denied, is treated as no running
