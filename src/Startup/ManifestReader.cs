@@ -49,13 +49,13 @@ namespace DWLManager.Startup
                 Type type = Type.GetType(reader.GetAttribute("Type"));
                 // BrowserImage is the full manifest resource name in the integration type's
                 // assembly. A missing resource makes Image.FromStream throw.
-                IntegrationAddin inte = new IntegrationAddin(
+                IntegrationAddin addin = new IntegrationAddin(
                     reader.GetAttribute("BrowserName"),
                     Image.FromStream(GetResource(type, reader.GetAttribute("BrowserImage"))),
 					GetDescription(reader),
                     (IBrowserIntegration)Activator.CreateInstance(type));
 
-                IntegrationManager.RegisterIntegration(inte);
+                IntegrationManager.RegisterIntegration(addin);
             }
         }
 
@@ -89,9 +89,9 @@ namespace DWLManager.Startup
                 
                 // The adapter type is passed without being instantiated. Its image comes from that
                 // type's assembly.
-                DownloadAdapterAddin add = new DownloadAdapterAddin(key, name, matchPattern, description, t,
+                DownloadAdapterAddin addin = new DownloadAdapterAddin(key, name, matchPattern, description, t,
                     Image.FromStream(GetResource(t, reader.GetAttribute("Image"))));
-                DownloadAdapterManager.RegisterAdapter(add);
+                DownloadAdapterManager.RegisterAdapter(addin);
             }
 
         }
