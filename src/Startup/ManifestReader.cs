@@ -102,11 +102,11 @@ namespace DWLManager.Startup
 		/// </summary>
 		private string GetDescription(XmlReader reader)
 		{
-			string str = reader.GetAttribute("Description");
-			if (string.IsNullOrEmpty(str)) return str;
-			if (str[0] == '$') str = StringTable.GetString(str);
-			str = str.Replace("%n%", Environment.NewLine);
-			return str;
+			string description = reader.GetAttribute("Description");
+			if (string.IsNullOrEmpty(description)) return description;
+			if (description[0] == '$') description = StringTable.GetString(description);
+			description = description.Replace("%n%", Environment.NewLine);
+			return description;
 		}
 
         private Stream GetResource(Type type, string resource)
