@@ -121,13 +121,13 @@ namespace DWLManager.Startup
 
         private static CommandLineProperties ProcessCommandLine(params string[] args)
         {
-            CommandLineParser p = new CommandLineParser();
-            CommandLineProperties properties = p.Parse<CommandLineProperties>(args);
+            CommandLineParser parser = new CommandLineParser();
+            CommandLineProperties properties = parser.Parse<CommandLineProperties>(args);
 
-            if (p.Errors.Count > 0)
+            if (parser.Errors.Count > 0)
             {
                 MessageBox.Show(
-                    p.Errors.ToString(),
+                    parser.Errors.ToString(),
                     Application.ProductName,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
@@ -135,7 +135,7 @@ namespace DWLManager.Startup
             }
 
             // A bare URL with no switches makes the main window start minimized.
-            if (!p.FoundSwitches && !string.IsNullOrEmpty(properties.Url))
+            if (!parser.FoundSwitches && !string.IsNullOrEmpty(properties.Url))
             {
                 // Minimize is set only when no switch was given at all, so an explicit switch
                 // keeps the window's normal behaviour.
