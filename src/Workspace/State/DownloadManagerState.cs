@@ -72,14 +72,12 @@ namespace DWLManager.Workspace.State
             // failing status query disables the command instead of breaking the menu update.
             try
             {
-                var st = DownloadStatus.Default;
                 // The first Failed, Aborted or Paused download is enough; the loop stops there, so
                 // the cost grows only until a match is found.
                 foreach (var guid in ((DownloadPage)page).AllDownloads)
                 {
                     var status = QueueManager.Instance.QueryStatus(guid);
-                    st = status;
-                    if (st == DownloadStatus.Failed || st == DownloadStatus.Aborted || st == DownloadStatus.Paused)
+                    if (status == DownloadStatus.Failed || status == DownloadStatus.Aborted || status == DownloadStatus.Paused)
                     {
                         ok = true;
                         break;
@@ -119,14 +117,12 @@ namespace DWLManager.Workspace.State
         public static State CanPause(Workspace.ComponentModel.IPage page)
         {
             bool ok = false;
-            DownloadStatus st;
             // Every selected download must be Started or Default; a single other status disables
             // the command, and an empty selection leaves ok false.
             foreach (System.Guid guid in ((DownloadPage)page).SelectedDownloads)
             {
                 DownloadStatus status = QueueManager.Instance.QueryStatus(guid);
-                st = status;
-                if (st == DownloadStatus.Started || st == DownloadStatus.Default)
+                if (status == DownloadStatus.Started || status == DownloadStatus.Default)
                 {
                     ok = true;
                     continue;
@@ -178,15 +174,13 @@ namespace DWLManager.Workspace.State
         public static State CanResume(Workspace.ComponentModel.IPage page)
         {
             bool ok = false;
-            var st = DownloadStatus.Default;
             // Finished counts as resumable here, so a completed download can be restarted along
             // with failed, aborted or paused ones.
             foreach (System.Guid guid in ((DownloadPage)page).SelectedDownloads)
             {
                 DownloadStatus status = QueueManager.Instance.QueryStatus(guid);
-                st = status;
-                if (st == DownloadStatus.Finished || st == DownloadStatus.Failed || 
-                    st == DownloadStatus.Aborted || st == DownloadStatus.Paused)
+                if (status == DownloadStatus.Finished || status == DownloadStatus.Failed || 
+                    status == DownloadStatus.Aborted || status == DownloadStatus.Paused)
                 {
                     ok = true;
                     continue;
