@@ -114,14 +114,14 @@ namespace DWLManager.Workspace.State
         [EnableCondition(EnableConditions.Log)]
         public static State Log(Workspace.ComponentModel.IPage page)
         {
-            // The log state combines two flags: log gives the tick and log2 the enabled state.
-            State log = (MainForm != null && MainForm.LogVisible) ? State.Checked : State.Unchecked;
+            // The log state combines two flags: checkState gives the tick and enableState the enabled state.
+            State checkState = (MainForm != null && MainForm.LogVisible) ? State.Checked : State.Unchecked;
             // The log command is disabled on the host manager page and when there is no current
             // page.
-            State log2 = (CurrentPage != null && CurrentPage.PageType != Workspace.ComponentModel.Page.HostManager) ? State.Enabled : State.Disabled;
+            State enableState = (CurrentPage != null && CurrentPage.PageType != Workspace.ComponentModel.Page.HostManager) ? State.Enabled : State.Disabled;
             // State is combined with a bitwise OR, so its Checked, Unchecked, Enabled and Disabled
             // values must be able to coexist as flags.
-            return (log | log2);
+            return (checkState | enableState);
         }
 
         /// <summary>
