@@ -21,15 +21,15 @@ namespace DWLManager.Workspace.State
         /// <summary>
         /// Applies the theme for the specified control.
         /// </summary>
-        /// <param name="cont">The IControl interface.</param>
-        public static void ApplyTheme(IControl cont)
+        /// <param name="control">The IControl interface.</param>
+        public static void ApplyTheme(IControl control)
         {
             // The grip is shown only when the strip sits at the top; other positions hide it.
-            cont.ToolBar.GripStyle = (ToolbarPosition != StripPosition.Top) ? ToolStripGripStyle.Hidden : ToolStripGripStyle.Visible;
-            cont.MainMenu.GripStyle = (MenuPosition != StripPosition.Top) ? ToolStripGripStyle.Hidden : ToolStripGripStyle.Visible;
+            control.ToolBar.GripStyle = (ToolbarPosition != StripPosition.Top) ? ToolStripGripStyle.Hidden : ToolStripGripStyle.Visible;
+            control.MainMenu.GripStyle = (MenuPosition != StripPosition.Top) ? ToolStripGripStyle.Hidden : ToolStripGripStyle.Visible;
             // Any theme other than ApplicationControlled uses the system renderer;
             // ApplicationControlled hands rendering to the ToolStripManager.
-            ChangeRenderMode(cont, (Theme != VisualTheme.ApplicationControlled) ? 
+            ChangeRenderMode(control, (Theme != VisualTheme.ApplicationControlled) ? 
                 ToolStripRenderMode.System : ToolStripRenderMode.ManagerRenderMode);
         }
 
@@ -37,21 +37,21 @@ namespace DWLManager.Workspace.State
         /// Every strip and the four container panels get the same mode so the menus and toolbars
         /// match.
         /// </summary>
-        private static void ChangeRenderMode(IControl cont, ToolStripRenderMode mode)
+        private static void ChangeRenderMode(IControl control, ToolStripRenderMode mode)
         {
-            cont.MainMenu.RenderMode = mode;
-            cont.ToolBar.RenderMode = mode;
-            cont.ContextMenu.RenderMode = mode;
-            cont.ColumnsMenu.RenderMode = mode;
+            control.MainMenu.RenderMode = mode;
+            control.ToolBar.RenderMode = mode;
+            control.ContextMenu.RenderMode = mode;
+            control.ColumnsMenu.RenderMode = mode;
             // The container panels are skipped when there is no environment yet, but MainForm is
             // not checked for null.
             if (DWLManager.Startup.Program.Environment != null)
             {
-                ToolStripContainer ct = DWLManager.Startup.Program.Environment.MainForm.ToolContainer;
-                ct.TopToolStripPanel.RenderMode = mode;
-                ct.BottomToolStripPanel.RenderMode = mode;
-                ct.LeftToolStripPanel.RenderMode = mode;
-                ct.RightToolStripPanel.RenderMode = mode;
+                ToolStripContainer container = DWLManager.Startup.Program.Environment.MainForm.ToolContainer;
+                container.TopToolStripPanel.RenderMode = mode;
+                container.BottomToolStripPanel.RenderMode = mode;
+                container.LeftToolStripPanel.RenderMode = mode;
+                container.RightToolStripPanel.RenderMode = mode;
             }
         }
 
