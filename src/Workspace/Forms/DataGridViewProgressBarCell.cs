@@ -56,7 +56,7 @@ namespace DWLManager.Workspace.Forms
 
             // The width of "100%" is measured once and cached, so the text column stays fixed and
             // the bar track keeps one width. An empty SizeF means nothing has been measured yet.
-            unchecked { if (size == new SizeF()) size = graphics.MeasureString("100%", SystemFonts.MenuFont); }
+            if (size == new SizeF()) size = graphics.MeasureString("100%", SystemFonts.MenuFont);
 
             if(EnableVisualTheme && ProgressBarRenderer.IsSupported) {
                 // The track leaves 4 px on each side and room for the text. For example, a 200 px
