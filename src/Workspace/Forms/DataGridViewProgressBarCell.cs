@@ -15,7 +15,7 @@ namespace DWLManager.Workspace.Forms
     /// </summary>
     public class DataGridViewProgressBarCell : DataGridViewBaseCell<int>
     {
-        SizeF size;
+        SizeF textSize;
         DownloadManagerDisplayOptions conf;
         /// <summary>
         /// Initializes a new instance of the <see cref="DataGridViewProgressBarCell"/> class.
@@ -56,26 +56,26 @@ namespace DWLManager.Workspace.Forms
 
             // The width of "100%" is measured once and cached, so the text column stays fixed and
             // the bar track keeps one width. An empty SizeF means nothing has been measured yet.
-            if (size == new SizeF()) size = graphics.MeasureString("100%", SystemFonts.MenuFont);
+            if (textSize == new SizeF()) textSize = graphics.MeasureString("100%", SystemFonts.MenuFont);
 
             if(EnableVisualTheme && ProgressBarRenderer.IsSupported) {
                 // The track leaves 4 px on each side and room for the text. For example, a 200 px
                 // cell with text 30 px wide gives a track of 200-8-30 = 162 px.
-                ProgressBarRenderer.DrawHorizontalBar(graphics, new Rectangle(cellBounds.X + 4, cellBounds.Y + 3, cellBounds.Width - 8 - (int)size.Width, cellBounds.Height - 6));
+                ProgressBarRenderer.DrawHorizontalBar(graphics, new Rectangle(cellBounds.X + 4, cellBounds.Y + 3, cellBounds.Width - 8 - (int)textSize.Width, cellBounds.Height - 6));
                 // The chunks sit inside the track with a 2 px inset. At 50% in that 200 px cell
                 // the chunk width is (200-11-30)/100*50 = 79 px.
-                ProgressBarRenderer.DrawHorizontalChunks(graphics, new Rectangle(cellBounds.X + 6, cellBounds.Y + 6, (int)(((float)cellBounds.Width - 11 - size.Width) / 100 * Convert.ToInt64(value)), cellBounds.Height - 12));
+                ProgressBarRenderer.DrawHorizontalChunks(graphics, new Rectangle(cellBounds.X + 6, cellBounds.Y + 6, (int)(((float)cellBounds.Width - 11 - textSize.Width) / 100 * Convert.ToInt64(value)), cellBounds.Height - 12));
             }
             else
             {
-                graphics.DrawRectangle(barPen, new Rectangle(cellBounds.X+4, cellBounds.Y+3, cellBounds.Width-8 - (int)size.Width, cellBounds.Height-6));
+                graphics.DrawRectangle(barPen, new Rectangle(cellBounds.X+4, cellBounds.Y+3, cellBounds.Width-8 - (int)textSize.Width, cellBounds.Height-6));
                 // Float division keeps partial pixels. At 50% in the 200 px cell the fill is
                 // (200-8-30)/100*50 = 81 px.
-                graphics.FillRectangle(barBrush, new RectangleF(cellBounds.X + 4, cellBounds.Y + 3, ((cellBounds.Width - 8 - size.Width) / 100 * Convert.ToInt64(value)),  cellBounds.Height - 6));
+                graphics.FillRectangle(barBrush, new RectangleF(cellBounds.X + 4, cellBounds.Y + 3, ((cellBounds.Width - 8 - textSize.Width) / 100 * Convert.ToInt64(value)),  cellBounds.Height - 6));
             }
             // The text is drawn at a fixed offset from the right edge, in the column reserved by
             // the cached width.
-            TextRenderer.DrawText(graphics, text, InheritedStyle.Font, new Point(cellBounds.X + cellBounds.Width - (int)size.Width , cellBounds.Y + 2), GetTextColor(cellState));
+            TextRenderer.DrawText(graphics, text, InheritedStyle.Font, new Point(cellBounds.X + cellBounds.Width - (int)textSize.Width , cellBounds.Y + 2), GetTextColor(cellState));
             base.Paint(graphics, clipBounds, cellBounds,
            rowIndex, cellState, value, formattedValue, errorText,
            cellStyle, advancedBorderStyle, paintParts);
