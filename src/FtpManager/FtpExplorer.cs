@@ -68,12 +68,12 @@ namespace DWLManager.FtpManager {
 		/// </summary>
 		public Uri ListParentDirectory() {
 			if(HasParent) {
-				DirectoryProperties temp = new DirectoryProperties();
-				temp.Credentials = Properties.Credentials;
+				DirectoryProperties parent = new DirectoryProperties();
+				parent.Credentials = Properties.Credentials;
 				string absolutePath = Properties.Uri.ToString();
-				temp.Uri = new Uri(absolutePath.Substring(0, absolutePath.Trim('/').LastIndexOf("/")));
+				parent.Uri = new Uri(absolutePath.Substring(0, absolutePath.Trim('/').LastIndexOf("/")));
 				// A new object is built so the caller's DirectoryProperties is left unchanged.
-				Properties = temp;
+				Properties = parent;
 				ListDirectory(Properties, Log, Explorer);
 				return Properties.Uri;
 			}
@@ -143,11 +143,11 @@ namespace DWLManager.FtpManager {
 						Stream stream = response.GetResponseStream();
 						
 						using(StreamReader reader = new StreamReader(stream, Encoding.GetEncoding(Config.Query<FtpManagerOptions>().Encoding))) {
-							string temp = reader.ReadToEnd();
-							Log.AddEntry(LogEntryType.Verbose, temp);
+							string listing = reader.ReadToEnd();
+							Log.AddEntry(LogEntryType.Verbose, listing);
 							// Splitting on both CR and LF and dropping empty entries handles CRLF
 							// and bare LF line ends alike.
-							string[] lines = temp.Split(new char[] {'\r','\n'}, StringSplitOptions.RemoveEmptyEntries);
+							string[] lines = listing.Split(new char[] {'\r','\n'}, StringSplitOptions.RemoveEmptyEntries);
 							// The count is of raw lines; fewer nodes may follow, since Parse
 							// returns null for skipped or failed lines.
 							Explorer.StartListing(lines.Length);
@@ -187,15 +187,15 @@ namespace DWLManager.FtpManager {
 					{
 						ExceptionManager.Log(ex);
 
-						int retryCount = (int)Config.Query<FtpManagerOptions>().RetryMode;
+						int maxRetries = (int)Config.Query<FtpManagerOptions>().RetryMode;
 						// The check uses the count before the increment, so RetryMode 3 allows
 						// three retries after the first try, logged as 1/3, 2/3, 3/3; 0 means
 						// none.
-						if(RetryCount++ < retryCount)
+						if(RetryCount++ < maxRetries)
 						{
 							Log.AddEntry(
 								LogEntryType.Warning,
-								StringTable.GetString("Explorer.Retry", RetryCount, retryCount)
+								StringTable.GetString("Explorer.Retry", RetryCount, maxRetries)
 							);
 							// The retry runs recursively on the same thread, one frame deeper per
 							// attempt.
