@@ -173,16 +173,14 @@ namespace DWLManager.FtpManager {
 		/// 3-4, year 6-7, hour 10-11, minute 13-14, AM/PM 15-16.
 		/// </summary>
 		FileNode ParseWindowsListing(string line) {
-			string updatetmp = line;
-			
-			string month = updatetmp.Substring(0, 2);
-			string day = updatetmp.Substring(3, 2);
-			string year = updatetmp.Substring(6, 2);
+			string month = line.Substring(0, 2);
+			string day = line.Substring(3, 2);
+			string year = line.Substring(6, 2);
 			//Parse Time
-			string hour = updatetmp.Substring(10, 2);
-			string minutes = updatetmp.Substring(13, 2);
-			string meridiem = updatetmp.Substring(15, 2);
-			line = updatetmp.Substring(17).Trim();
+			string hour = line.Substring(10, 2);
+			string minutes = line.Substring(13, 2);
+			string meridiem = line.Substring(15, 2);
+			line = line.Substring(17).Trim();
 			
 			long size=0;
 			bool isDir=false;
