@@ -44,7 +44,7 @@ namespace DWLManager.FtpManager {
 		
 		FileNode ParseUnixListing(string line) {
 			string linerest = line;
-			string cuu = currentUri.ToString();
+			string url = currentUri.ToString();
 			
 			bool isDir = false;
 			bool isLink = false;
@@ -130,14 +130,14 @@ namespace DWLManager.FtpManager {
 				if(ind != -1) {
 					name = linerest.Substring(0, ind - 1);
 					destName = linerest.Substring(linerest.IndexOf("->") + 3);
-					cuu = new Uri(new Uri(Path.Combine(cuu, name)), destName).ToString();
+					url = new Uri(new Uri(Path.Combine(url, name)), destName).ToString();
 				}
 				else {
 					destName = name;
-					cuu = Path.Combine(cuu, name);
+					url = Path.Combine(url, name);
 				}
 			}
-			else cuu = Path.Combine(cuu, name);
+			else url = Path.Combine(url, name);
 			
 			/* Test if it is current or parent listing */
 			if ((name == ".") || (name == ".."))
@@ -156,16 +156,16 @@ namespace DWLManager.FtpManager {
 
 			Uri fileUri;
 
-			if(!Uri.TryCreate(cuu, UriKind.Absolute, out fileUri)) return null; // We don't care of invalid entries that are received
+			if(!Uri.TryCreate(url, UriKind.Absolute, out fileUri)) return null; // We don't care of invalid entries that are received
 
-			FileNode temp = new FileNode();
-			temp.FileName = name;
-			temp.FileUri = fileUri;
-			temp.IsDirectory = isDir;
-			temp.FileExtension = ext;
-			temp.Size = size;
-			temp.ChangeDate = changed;
-			return temp;
+			FileNode node = new FileNode();
+			node.FileName = name;
+			node.FileUri = fileUri;
+			node.IsDirectory = isDir;
+			node.FileExtension = ext;
+			node.Size = size;
+			node.ChangeDate = changed;
+			return node;
 		}
 		
 		/// <summary>
@@ -215,23 +215,23 @@ namespace DWLManager.FtpManager {
 				ihour = ihour + 12;
 			}
 			
-			string temp = month + " " + day + " " + year;
+			string dateText = month + " " + day + " " + year;
 			DateTime date;
 			// A failed parse leaves DateTime.MinValue, so the node gets year 1. The listing's
 			// order is the same on every machine, whatever its culture.
-			DateTime.TryParseExact(temp, "MM dd yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
+			DateTime.TryParseExact(dateText, "MM dd yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
 			int minuteParsed;
 			int.TryParse(minutes, out minuteParsed);
 			
 			date = new DateTime(date.Year, date.Month, date.Day, ihour, minuteParsed, 0);
 			
-			string s;
+			string path;
 			
-			if(TryPathCombine(currentUri.ToString(), filename, out s))
+			if(TryPathCombine(currentUri.ToString(), filename, out path))
 			{
 				Uri fileUri;
 				// A failed TryCreate still returns the node, with a null FileUri.
-				Uri.TryCreate(s, UriKind.RelativeOrAbsolute, out fileUri);
+				Uri.TryCreate(path, UriKind.RelativeOrAbsolute, out fileUri);
 
 				FileInfo fileInfo;
 				// FileInfo only supplies the extension; a name it rejects drops the entry.
