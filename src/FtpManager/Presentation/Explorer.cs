@@ -21,22 +21,22 @@ namespace DWLManager.FtpManager.Presentation
         /// <summary>Standard images used.</summary>
         private ImageList imageList;
         /// <summary>Used to display state information.</summary>
-        private ImageList imageList1;
+        private ImageList stateImageList;
         /// <summary>A label we use to display state information.</summary>
         private ToolStripLabel label;
         /// <summary>The context menu.</summary>
         private ContextMenuStrip contextMenu;
 
         /// <summary>
-        /// imageList supplies the "folder" and "file" row icons; imageList1 supplies the
+        /// imageList supplies the "folder" and "file" row icons; stateImageList supplies the
         /// "normalstate" and "errorstate" label icons.
         /// </summary>
-        public Explorer(ToolStripLabel label, DataGridView dataGrid, ImageList imageList, ImageList imageList1, ContextMenuStrip contextMenu)
+        public Explorer(ToolStripLabel label, DataGridView dataGrid, ImageList imageList, ImageList stateImageList, ContextMenuStrip contextMenu)
         {
             this.label = label;
             this.dataGrid = dataGrid;
             this.imageList = imageList;
-            this.imageList1 = imageList1;
+            this.stateImageList = stateImageList;
             this.contextMenu = contextMenu;
         }
 
@@ -48,7 +48,7 @@ namespace DWLManager.FtpManager.Presentation
             // Resets the status label as well as the rows.
             dataGrid.SafeExecute(delegate()
             {
-                label.Image = imageList1.Images["normalstate"];
+                label.Image = stateImageList.Images["normalstate"];
                 label.ToolTipText = string.Empty;
                 dataGrid.Rows.Clear();
             });
@@ -78,7 +78,7 @@ namespace DWLManager.FtpManager.Presentation
                 dataGrid.Invoke((MethodInvoker)delegate()
                 {
                     // Every listed node clears an earlier error indication.
-                    label.Image = imageList1.Images["normalstate"];
+                    label.Image = stateImageList.Images["normalstate"];
                     label.ToolTipText = string.Empty;
 
                     DataGridViewRow row = new DataGridViewRow();
@@ -123,7 +123,7 @@ namespace DWLManager.FtpManager.Presentation
             {
                 dataGrid.Invoke((MethodInvoker)delegate()
                 {
-                    label.Image = imageList1.Images["errorstate"];
+                    label.Image = stateImageList.Images["errorstate"];
                     // The error message is only shown as the label tooltip.
                     label.ToolTipText = error;
                 });
