@@ -145,20 +145,20 @@ namespace DWLManager.FtpManager.Presentation
             });
         }
 
-        private DataGridViewCell CreateImageCell(string message, string imageKey)
+        private DataGridViewCell CreateImageCell(string text, string imageKey)
         {
             DataGridViewIconCell<string> cell = new DataGridViewIconCell<string>();
-            cell.Value = message;
+            cell.Value = text;
             cell.Style.Alignment = DataGridViewContentAlignment.TopLeft;
             cell.Style.WrapMode = DataGridViewTriState.True;
             cell.Image = imageList.Images[imageKey];
             return cell;
         }
 
-        private DataGridViewCell CreateCell(string message, bool bold)
+        private DataGridViewCell CreateCell(string text, bool bold)
         {
             DataGridViewTextBoxCell cell = new DataGridViewTextBoxCell();
-            cell.Value = message;
+            cell.Value = text;
             cell.Style.Alignment = DataGridViewContentAlignment.TopLeft;
             cell.Style.WrapMode = DataGridViewTriState.True;
             if (bold)
