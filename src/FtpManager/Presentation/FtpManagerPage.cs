@@ -404,7 +404,6 @@ namespace DWLManager.FtpManager.Presentation
         private void addressCombo_TextChanged(object sender, EventArgs e)
         {
             Uri uri;
-            Host cred = null;
 
             if (Uri.TryCreate(addressCombo.Text, UriKind.Absolute, out uri) && !String.IsNullOrEmpty(uri.UserInfo))
             {
@@ -415,10 +414,9 @@ namespace DWLManager.FtpManager.Presentation
 
             if (uri != null)
             {
-                Host h = Config.Query<HostManagerOptions>().Hosts.FirstOrDefault(he => he.Slike(uri.Host.ToLower()));
-                cred = h;
-                if (h != null)
-                    CurrentCredentials = cred.Credentials;
+                Host host = Config.Query<HostManagerOptions>().Hosts.FirstOrDefault(he => he.Slike(uri.Host.ToLower()));
+                if (host != null)
+                    CurrentCredentials = host.Credentials;
             }
 
             UpdateHistory(addressCombo.Text, CurrentCredentials);
