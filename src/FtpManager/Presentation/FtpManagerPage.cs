@@ -609,7 +609,7 @@ namespace DWLManager.FtpManager.Presentation
 
             if (columnsMenu.Items.Count == 1)
             {
-                foreach (var item in EnumExtension.GetDisplayNames((Enum) config.ExplorerColumns))
+                foreach (var item in EnumExtension.GetDisplayNames(config.ExplorerColumns))
                     columnsMenu.Items.Insert(columnsMenu.Items.Count - 1, new ToolStripMenuItem().Initialize(item.Name, item.Value, delegate(object o, EventArgs evt)
                                                                                                                                     {
                                                                                                                                         // Checked means the column is shown, so XOR clears
