@@ -300,27 +300,27 @@ namespace DWLManager.FtpManager.Presentation
 
             // The user name is stored as "dom\bob" when a domain is set, and empty when there are
             // no credentials.
-            HistoryItem h = new HistoryItem(uri, _currentCredentials == null ? string.Empty : (!string.IsNullOrEmpty(_currentCredentials.Domain) ? (_currentCredentials.Domain + "\\" + _currentCredentials.UserName) : _currentCredentials.UserName), _currentCredentials == null ? string.Empty : _currentCredentials.Password);
-            AddHistory(h);
+            HistoryItem item = new HistoryItem(uri, _currentCredentials == null ? string.Empty : (!string.IsNullOrEmpty(_currentCredentials.Domain) ? (_currentCredentials.Domain + "\\" + _currentCredentials.UserName) : _currentCredentials.UserName), _currentCredentials == null ? string.Empty : _currentCredentials.Password);
+            AddHistory(item);
         }
 
         /// <summary>
         /// Under All every visit is kept. Under OnlyDifferentLinks an entry is skipped when an
         /// equal entry is already saved.
         /// </summary>
-        private void AddHistory(HistoryItem h)
+        private void AddHistory(HistoryItem item)
         {
             ExplorerHistoryOptions config = Config.Query<ExplorerHistoryOptions>();
 
             bool add = false;
-            if (config.HistorySaveRule == HistorySaveRule.All || (config.HistorySaveRule == HistorySaveRule.OnlyDifferentLinks && !config.History.Contains(h)))
+            if (config.HistorySaveRule == HistorySaveRule.All || (config.HistorySaveRule == HistorySaveRule.OnlyDifferentLinks && !config.History.Contains(item)))
                 add = true;
 
             // Adds only when no saved entry has the same host, compared case-insensitively. This
             // overrides the decision above.
             if (config.HistorySaveRule == HistorySaveRule.OnlyDifferentDomains)
             {
-                string host = h.Url.Host;
+                string host = item.Url.Host;
                 add = true;
                 foreach (HistoryItem hi in config.History)
                     if (String.Compare(hi.Url.Host, host, true) == 0)
@@ -329,8 +329,8 @@ namespace DWLManager.FtpManager.Presentation
 
             if (add)
             {
-                config.History.Add(h);
-                addressCombo.Items.Add(h);
+                config.History.Add(item);
+                addressCombo.Items.Add(item);
             }
 
             // Trims only the oldest entry, at index 0, and only once per call. The combo items
@@ -353,14 +353,14 @@ namespace DWLManager.FtpManager.Presentation
             if (cred == null)
                 return;
             string plainUri = StripCredentials(uri, cred);
-            HistoryItem h = Config.Query<ExplorerHistoryOptions>().History.FirstOrDefault(hi => (String.Compare(StripCredentials(hi.Url.OriginalString, hi.Credentials), plainUri, true) == 0));
+            HistoryItem item = Config.Query<ExplorerHistoryOptions>().History.FirstOrDefault(hi => (String.Compare(StripCredentials(hi.Url.OriginalString, hi.Credentials), plainUri, true) == 0));
 
-            if (h != null)
+            if (item != null)
             {
-                h.Credentials = cred;
-                if (h.Url != null && !String.IsNullOrEmpty(h.Url.UserInfo))
+                item.Credentials = cred;
+                if (item.Url != null && !String.IsNullOrEmpty(item.Url.UserInfo))
                 {
-                    h.Url = !String.IsNullOrEmpty(cred.Domain) ? new Uri(h.Url.OriginalString.Replace(h.Url.UserInfo + "@", String.Empty)) : new Uri(h.Url.OriginalString.Replace(h.Url.UserInfo, cred.UserName + ":" + cred.Password));
+                    item.Url = !String.IsNullOrEmpty(cred.Domain) ? new Uri(item.Url.OriginalString.Replace(item.Url.UserInfo + "@", String.Empty)) : new Uri(item.Url.OriginalString.Replace(item.Url.UserInfo, cred.UserName + ":" + cred.Password));
                 }
             }
         }
