@@ -37,9 +37,9 @@ namespace DWLManager.DownloadManager.Network.Adapters
 			string userAgent = webRequest.UserAgent;
 			// A fresh GUID is appended to the user agent on every request, so no two requests
 			// share the same agent string.
-			string togAppend = "; Hash={0}".InvariantFormat(Guid.NewGuid().ToString());
+			string hashSuffix = "; Hash={0}".InvariantFormat(Guid.NewGuid().ToString());
 			
-			webRequest.UserAgent = userAgent + togAppend;
+			webRequest.UserAgent = userAgent + hashSuffix;
 
 			if (HasCredentials && (this.CookieString == null))
 			{
