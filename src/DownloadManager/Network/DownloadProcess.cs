@@ -291,7 +291,7 @@ namespace DWLManager.DownloadManager.Network
 			Properties.State.PreviousStatus = value;
 			Indicator.ChangeAttribute(ProgressAttribute.Status, value);
 			Indicator.ChangeAttribute(ProgressAttribute.DownloadDisplay, Properties);
-			var queueManager = Config.Query<QueueManagerOptions>();
+			var options = Config.Query<QueueManagerOptions>();
 			switch (value) {
 			case DownloadStatus.Started:
 				Indicator.ReportStep(0, 0);
@@ -305,14 +305,14 @@ namespace DWLManager.DownloadManager.Network
 				break;
 			case DownloadStatus.Aborted:
 				Logger.ReportError("Aborted");
-				Clean(true, ((queueManager.RemoveFile == RemoveFileCondition.AbortedOnly) || (queueManager.RemoveFile == RemoveFileCondition.FailedAborted)));
+				Clean(true, ((options.RemoveFile == RemoveFileCondition.AbortedOnly) || (options.RemoveFile == RemoveFileCondition.FailedAborted)));
 				Indicator.ReportStep(0, 0);
 				break;
 			case DownloadStatus.Failed:
 				Logger.ReportError("Failed");
 				// The file is treated as non-recoverable only when the server lacks range support
 				// and RemoveFile asks for removal on failure.
-				var nonRecovery = ((ConnectionInformation != null) && (!ConnectionInformation.SupportRanges) && ((queueManager.RemoveFile == RemoveFileCondition.FailedOnly) || (queueManager.RemoveFile == RemoveFileCondition.FailedAborted)));
+				var nonRecovery = ((ConnectionInformation != null) && (!ConnectionInformation.SupportRanges) && ((options.RemoveFile == RemoveFileCondition.FailedOnly) || (options.RemoveFile == RemoveFileCondition.FailedAborted)));
 				Clean(nonRecovery, nonRecovery);
 				break;
 			case DownloadStatus.Finished: {
@@ -531,8 +531,8 @@ namespace DWLManager.DownloadManager.Network
 				}
 				if (!this.FileSystem.QualifierManager.IsQualifierAvailable(qualifier)) {
 					this.Logger.ReportError("FileExists", qualifier);
-					var queueManager = Config.Query<QueueManagerOptions>();
-					switch (queueManager.ExistingFileAction) {
+					var options = Config.Query<QueueManagerOptions>();
+					switch (options.ExistingFileAction) {
 					case ExistingFileAction.StopDownload:
 						Logger.ReportImportant("FileNameChange");
 						return false;
