@@ -505,7 +505,7 @@ namespace DWLManager.DownloadManager.Network
 			} else {
 				string path = this.Properties.GeneralOptions.DownloadPath;
 				string qualifier = null;
-				Func<bool> cancelChoose = () => {
+				Func<bool> deleteExisting = () => {
 					if (!this.FileSystem.DeleteFile(qualifier)) {
 						this.Logger.ReportError("UnableToOverwrite", qualifier);
 						this.Logger.ReportImportant("FileNameChange");
@@ -547,7 +547,7 @@ namespace DWLManager.DownloadManager.Network
 								Logger.ReportImportant("FileNameChange");
 								return false;
 							case VirtualFileChooseResult.Overwrite:
-								if (!cancelChoose()) {
+								if (!deleteExisting()) {
 									return false;
 								}
 								break;
@@ -558,7 +558,7 @@ namespace DWLManager.DownloadManager.Network
 						}
 						break;
 					case ExistingFileAction.Overwrite:
-						if (!cancelChoose()) {
+						if (!deleteExisting()) {
 							return false;
 						}
 						break;
