@@ -187,9 +187,8 @@ namespace DWLManager.DownloadManager.Network
 				Properties.State = new DownloadState();
 			}
 			MaximumConnections = ((int)Properties.GeneralOptions.MaximumDownloadConnections);
-			int activeConnectionsCount;
-			CompleteConnectionsCount = (activeConnectionsCount = 0);
-			ActiveConnectionsCount = (LastOpenedConnectionReport = activeConnectionsCount);
+			CompleteConnectionsCount = 0;
+			ActiveConnectionsCount = LastOpenedConnectionReport = 0;
 			// Segments already fully read count as complete from the start. Only unfinished
 			// segments get connections, and ProcessFinishedConnection compares against all
 			// segments.
