@@ -42,12 +42,12 @@ namespace DWLManager.DownloadManager.Network.ObjectModel
 
         internal DateTime StartTime { get; set; }
 
-        private string fl;
+        private string fileLocation;
 
         public string FileLocation
         {
-            get { return fl; }
-            set { fl = value; }
+            get { return fileLocation; }
+            set { fileLocation = value; }
         }
 
         // Written after the plain values above, which become attributes of the element.
