@@ -8,11 +8,11 @@ namespace DWLManager.DownloadManager.Network.ObjectModel
     /// </summary>
     public sealed class DownloadProtocol
     {
-        public DownloadProtocol(string key, string name, IDownloadProvider adapter, Options options)
+        public DownloadProtocol(string key, string name, IDownloadProvider provider, Options options)
         {
             Key = key;
             Name = name;
-            Provider = adapter;
+            Provider = provider;
             Options = options;
         }
 
