@@ -32,7 +32,7 @@ namespace DWLManager.DownloadManager.Network.Protocols.Ftp
 
             // First throws when the protocol options hold no FtpOptions; every download gets one
             // for each protocol in the manifest.
-            FtpOptions ps = (FtpOptions)Properties.ProtocolOptions.First(o => o is FtpOptions);
+            FtpOptions options = (FtpOptions)Properties.ProtocolOptions.First(o => o is FtpOptions);
 
             // FtpWebRequest cannot talk to an HTTP proxy, so FTP always connects directly,
             // whatever the download's proxy options say.
@@ -41,9 +41,9 @@ namespace DWLManager.DownloadManager.Network.Protocols.Ftp
 
             ftpWebRequest.Timeout = (int)Properties.GeneralOptions.Timeout;
             ftpWebRequest.ReadWriteTimeout = (int)Properties.GeneralOptions.Timeout;
-            ftpWebRequest.UsePassive = ps.UsePassiveMode;
-            ftpWebRequest.KeepAlive = ps.KeepAlive;
-            ftpWebRequest.EnableSsl = ps.EnableSsl;
+            ftpWebRequest.UsePassive = options.UsePassiveMode;
+            ftpWebRequest.KeepAlive = options.KeepAlive;
+            ftpWebRequest.EnableSsl = options.EnableSsl;
             ftpWebRequest.UseBinary = true;
             ftpWebRequest.Method = WebRequestMethods.Ftp.DownloadFile;
         }
