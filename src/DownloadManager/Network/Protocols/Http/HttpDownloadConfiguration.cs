@@ -43,23 +43,23 @@ namespace DWLManager.DownloadManager.Network.Protocols.Http
             List<Options> options = Process.Properties.ProtocolOptions;
             // First throws when the protocol options hold no HttpOptions, so every download must
             // carry one.
-            HttpOptions ps = (HttpOptions)options.First(o => o is HttpOptions); 
+            HttpOptions httpOptions = (HttpOptions)options.First(o => o is HttpOptions); 
 
             ConfigureProxy(httpWebRequest);
 
             httpWebRequest.Timeout = (int)Process.Properties.GeneralOptions.Timeout;
             httpWebRequest.ReadWriteTimeout = (int)Properties.GeneralOptions.Timeout;
-            httpWebRequest.AllowAutoRedirect = ps.AllowAutoRedirect;
+            httpWebRequest.AllowAutoRedirect = httpOptions.AllowAutoRedirect;
 
             // Zero or less keeps the framework's default redirect limit, since HttpWebRequest
             // rejects values that are not positive.
-            if (ps.MaximumRedirections > 0)
+            if (httpOptions.MaximumRedirections > 0)
             {
-                httpWebRequest.MaximumAutomaticRedirections = (int)ps.MaximumRedirections;
+                httpWebRequest.MaximumAutomaticRedirections = (int)httpOptions.MaximumRedirections;
             }
 
-            httpWebRequest.ProtocolVersion = ps.ProtocolVersion == HttpProtocolVersion.Http11 ? HttpVersion.Version11 : HttpVersion.Version10;
-            httpWebRequest.KeepAlive = ps.KeepAlive;
+            httpWebRequest.ProtocolVersion = httpOptions.ProtocolVersion == HttpProtocolVersion.Http11 ? HttpVersion.Version11 : HttpVersion.Version10;
+            httpWebRequest.KeepAlive = httpOptions.KeepAlive;
             // Fills the client string with the OS version string and the three-part CLR version,
             // for example "CLR 4.0.30319".
             httpWebRequest.UserAgent = string.Format(UserAgent, Environment.OSVersion.VersionString, Environment.Version.ToString(3));
