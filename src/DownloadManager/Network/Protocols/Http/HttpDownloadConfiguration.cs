@@ -55,7 +55,7 @@ namespace DWLManager.DownloadManager.Network.Protocols.Http
             // rejects values that are not positive.
             if (httpOptions.MaximumRedirections > 0)
             {
-                httpWebRequest.MaximumAutomaticRedirections = (int)httpOptions.MaximumRedirections;
+                httpWebRequest.MaximumAutomaticRedirections = httpOptions.MaximumRedirections;
             }
 
             httpWebRequest.ProtocolVersion = httpOptions.ProtocolVersion == HttpProtocolVersion.Http11 ? HttpVersion.Version11 : HttpVersion.Version10;
