@@ -108,12 +108,12 @@ namespace DWLManager.DownloadManager.Network.Protocols.Http
         }
         #endregion
 
-        private void SetRange(IDownloadRequest request, long offset, long length)
+        private void SetRange(IDownloadRequest request, long offset, long end)
         {
             HttpWebRequest httpWebRequest = ((HttpDownloadRequest)request).Request;
 
             // The public overload with long bounds, which Mono has too.
-            httpWebRequest.AddRange(offset, length);
+            httpWebRequest.AddRange(offset, end);
         }
     }
 }
