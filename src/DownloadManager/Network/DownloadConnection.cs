@@ -318,9 +318,9 @@ namespace DWLManager.DownloadManager.Network {
             // Bytes read divided by the allowed bytes per millisecond, minus time already spent.
             // E.g. usage 1000000, 2 downloads: 1000000/2/1000 = 500 per ms; a 100000-byte read
             // needs 200 ms, so with 50 ms elapsed it sleeps 150 ms.
-            int offset = read / ((int)usage / count / 1000) - (int)waitSpan.TotalMilliseconds;
+            int delay = read / ((int)usage / count / 1000) - (int)waitSpan.TotalMilliseconds;
 
-            return (offset <= 0) ? 0 : offset;
+            return (delay <= 0) ? 0 : delay;
         }
 
         protected virtual int CorrectPriority(TimeSpan waitSpan) {
