@@ -161,9 +161,9 @@ namespace DWLManager.DownloadManager.Network.Protocols.Http
                 // after an interim reply.
                 httpWebRequest.ServicePoint.Expect100Continue = false;
 
-                using (Stream operation = httpWebRequest.GetRequestStream())
+                using (Stream stream = httpWebRequest.GetRequestStream())
                 {
-                    operation.Write(buffer, 0, buffer.Length);
+                    stream.Write(buffer, 0, buffer.Length);
                 }
             }
         }
