@@ -93,12 +93,12 @@ namespace DWLManager.DownloadManager.Network.Protocols.Http
             // the request actually goes out with the connection closed.
             httpWebRequest.KeepAlive = false; // always force close connection
 
-            foreach (string s in httpWebRequest.Headers.AllKeys)
+            foreach (string key in httpWebRequest.Headers.AllKeys)
             {
-                string value = HidePassword(httpWebRequest.Headers[s] ?? string.Empty);
+                string value = HidePassword(httpWebRequest.Headers[key] ?? string.Empty);
                 builder.AppendFormat(
                     "{0}: {1}\r\n",
-                    s, value);
+                    key, value);
             }
 
             builder.AppendFormat("Host: {0}\r\n", httpWebRequest.RequestUri.Host);
