@@ -71,9 +71,9 @@ namespace DWLManager.DownloadManager.Network
         {
             Assembly assembly = Assembly.GetAssembly(typeof(SettingsSection));
             System.Type type = assembly.GetType("System.Net.Configuration.SettingsSectionInternal");
-            object obj = type.InvokeMember("Section", BindingFlags.Static | BindingFlags.GetProperty | BindingFlags.NonPublic, null, null, new object[] { });
+            object section = type.InvokeMember("Section", BindingFlags.Static | BindingFlags.GetProperty | BindingFlags.NonPublic, null, null, new object[] { });
             var fieldInfo = type.GetField("useUnsafeHeaderParsing", BindingFlags.NonPublic | BindingFlags.Instance);
-            fieldInfo?.SetValue(obj, val);
+            fieldInfo?.SetValue(section, val);
         }
     }
 }
