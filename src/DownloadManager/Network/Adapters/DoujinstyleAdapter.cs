@@ -81,8 +81,7 @@ namespace DWLManager.DownloadManager.Network.Adapters
                         {
                             // Links scraped from HTML keep entity-encoded ampersands, for example
                             // "a=1&amp;b=2" becomes "a=1&b=2".
-                            Uri url = new Uri(uri.ToString().Replace("&amp;", "&"));
-                            return url;
+                            return new Uri(uri.ToString().Replace("&amp;", "&"));
                         }
                     }
                 }
