@@ -101,10 +101,10 @@ namespace DWLManager.DownloadManager.Network.Adapters
             var prop = source.Substring(source.IndexOf(KEY_START) + KEY_START.Length);
 
             // pickup the var_input token and discard the rest...
-            var url = prop.Substring(0, prop.IndexOf(">"));
+            var flashVars = prop.Substring(0, prop.IndexOf(">"));
 
             // discard = and & characters; each value is decoded after the split...
-            var values = url.Trim('=', '&', '"').Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
+            var values = flashVars.Trim('=', '&', '"').Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
 
             // load each variable...
             foreach (var value in values)
