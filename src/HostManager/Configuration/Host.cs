@@ -25,8 +25,8 @@ namespace DWLManager.HostManager.Configuration
             GeneralOptions = new DownloadProcessOptions();
             Proxy = (ProxyOptions)Config.Query<ProxyOptions>().Clone();
 
-            foreach (DownloadProtocol downloadInfo in DownloadProtocolManager.EnumerateDownloadTypes())
-                ProtocolOptions.Add(downloadInfo.Options.Clone());
+            foreach (DownloadProtocol protocol in DownloadProtocolManager.EnumerateDownloadTypes())
+                ProtocolOptions.Add(protocol.Options.Clone());
         }
 
         [Editor("Host.HostName", ColSpan = true, Description = "Host.HostNameDescription")]
