@@ -200,7 +200,6 @@ namespace DWLManager.HostManager.Presentation
       {
         if (replace)
         {
-          int idx = hostGrid.SelectedRows[0].Index;
           DataGridViewRow tr = hostGrid.SelectedRows[0];
 
           // The row is refreshed from the same Host object that was handed to the dialog.
