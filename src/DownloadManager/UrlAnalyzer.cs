@@ -31,11 +31,11 @@ namespace DWLManager.DownloadManager
         {
             // Growth of more than 3 characters since the last call sets this flag. For example,
             // last length 10 and now 40 gives true.
-            bool deletion = data.InputValue.Length - LastInputLength > 3;
+            bool pasted = data.InputValue.Length - LastInputLength > 3;
 
             // Without that growth, a trailing line break asks for a new empty download.
             // LastInputLength is not updated on this path.
-            if (!deletion && data.InputValue.EndsWith("\r\n"))
+            if (!pasted && data.InputValue.EndsWith("\r\n"))
                 return new AnalysisResult { Actions = RequiredActions.AddEmptyDownload, InputValue = data.InputValue.Replace("\r\n", string.Empty) };
 
             LastInputLength = data.InputValue.Length;
@@ -53,20 +53,20 @@ namespace DWLManager.DownloadManager
                 for (int i = 0; i < lines.Length; i++)
                 {
                     string text = lines[i];
-                    var flag = true;
+                    var accepted = true;
 
                     Uri uri;
-                    flag = Uri.TryCreate(text, UriKind.Absolute, out uri);
+                    accepted = Uri.TryCreate(text, UriKind.Absolute, out uri);
 
                     // A line that is not a URL still yields a download with a null Url unless the
-                    // flag is set. lastText keeps the last such line and returns it as InputValue.
-                    if (!flag && !deletion)
+                    // pasted flag is set. lastText keeps the last such line and returns it as InputValue.
+                    if (!accepted && !pasted)
                     {
-                        flag = true;
+                        accepted = true;
                         lastText = text;
                     }
 
-                    if (flag)
+                    if (accepted)
                     {
                         var download = new DownloadProperties();
                         // Passing null data means host credentials are always applied here.
@@ -119,11 +119,11 @@ namespace DWLManager.DownloadManager
 
                     ApplyOptions(properties.GeneralOptions, host.GeneralOptions);
 
-                    foreach (var o in host.ProtocolOptions)
+                    foreach (var hostOptions in host.ProtocolOptions)
                     {
                         // First throws if the download has no protocol options of the same type.
-                        var op = properties.ProtocolOptions.First(o2 => o2.GetType() == o.GetType());
-                        ApplyOptions(op, o);
+                        var downloadOptions = properties.ProtocolOptions.First(options => options.GetType() == hostOptions.GetType());
+                        ApplyOptions(downloadOptions, hostOptions);
                     }
                 }
 
@@ -141,11 +141,11 @@ namespace DWLManager.DownloadManager
         {
             Type type = source.GetType();
 
-            foreach (string v in source.IterateEnableValues())
+            foreach (string propertyName in source.IterateEnableValues())
             {
                 // Copies enabled values by property name via reflection. A name with no matching
                 // property makes info null and throws.
-                PropertyInfo info = type.GetProperty(v);
+                PropertyInfo info = type.GetProperty(propertyName);
                 object value = info.GetValue(source, null);
                 info.SetValue(target, value, null);
             }
