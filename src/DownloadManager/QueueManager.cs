@@ -218,21 +218,21 @@ namespace DWLManager.DownloadManager
 
         private bool Move(Guid key, int shift)
         {
-            var t = Queue[key];
+            var process = Queue[key];
             // Returns false at the ends: moving up from position 1 or down from position Count
             // does nothing.
-            var positionIsValid = shift > 0 ? t.Position != Queue.Count : t.Position != 1;
+            var positionIsValid = shift > 0 ? process.Position != Queue.Count : process.Position != 1;
             if (positionIsValid)
             {
                 // This swaps with the neighbour. Moving up from 3 puts the neighbour at 3 and this
                 // entry at 2. Only the moved entry raises DownloadPositionChanged.
-                var op = Queue.Values.FirstOrDefault(other => other.Position == t.Position + shift);
-                if (op != null)
+                var neighbour = Queue.Values.FirstOrDefault(other => other.Position == process.Position + shift);
+                if (neighbour != null)
                 {
-                    op.Position = t.Position;
+                    neighbour.Position = process.Position;
                 }
-                t.Position += shift;
-                OnDownloadPositionChanged(new DownloadPositionEventArgs(t.Key, t.Position));
+                process.Position += shift;
+                OnDownloadPositionChanged(new DownloadPositionEventArgs(process.Key, process.Position));
             }
             return positionIsValid;
         }
