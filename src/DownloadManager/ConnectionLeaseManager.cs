@@ -73,11 +73,11 @@ namespace DWLManager.DownloadManager
             var procs = overLimit ? downloads.Reverse() : downloads;
 
             // release all downloading connections before start to share data transfer...
-            procs.ForEach(new Action<IDownloadProcess>(p => lease.Ticket -= (p.ActiveConnectionsCount - 1)));
+            procs.ForEach(p => lease.Ticket -= (p.ActiveConnectionsCount - 1));
             // The first pass counts connections beyond one per process against the ticket, so
             // ticket goes negative when the running downloads already use more than the lease
             // allows. A process with zero active connections adds one back.
-            procs.ForEach(new Action<IDownloadProcess>(p =>
+            procs.ForEach(p =>
             {
                 // number of connections currently active...
                 var current = p.ActiveConnectionsCount;
@@ -106,7 +106,7 @@ namespace DWLManager.DownloadManager
                     if (p.AddConnection())
                         lease.Ticket -= 1;
                 
-            }), p => !p.Busy);
+            }, p => !p.Busy);
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace DWLManager.DownloadManager
             }
 
             // check if we have at least one download running at max speed...
-            downloadLimit = (downloadLimit < 1) ? 1 : (Double)downloadLimit;
+            downloadLimit = (downloadLimit < 1) ? 1 : downloadLimit;
 
             // calculate the connection limit...
             var limit = (Int32)Math.Round((int)processOptions.MaximumDownloadConnections * downloadLimit);
@@ -161,11 +161,11 @@ namespace DWLManager.DownloadManager
             var available = (Statistics.MultipleConnectionsDownloads != 0) ? ((limit - Statistics.SingleConnectionDownloads) / ((Double)Statistics.MultipleConnectionsDownloads)) : (Double)limit;
 
             // calculate number of available connections...
-            var tick = (Int32)available;
+            var whole = (Int32)available;
             // This rounds up, e.g. 6 downloads at Full give 3; 3 × 8 max connections = 24; (24 − 2
             // single) / 4 multiple = 5.5, so 6 per download.
-            var tock = (available % 1 > 0) ? 1 : 0;
-            var connection = tick + tock;
+            var roundUp = (available % 1 > 0) ? 1 : 0;
+            var connection = whole + roundUp;
 
             // The ticket starts as the limit minus one connection per active download; 24 − 6 = 18
             // in the example above.
