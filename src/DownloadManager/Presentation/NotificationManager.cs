@@ -56,17 +56,17 @@ namespace DWLManager.DownloadManager.Presentation
         private void InternalShowNotification(Notifications type, string text)
         {
             var opt = Config.Query<NotificationOptions>();
-            var p = new NotificationWindow();
-            p.Type = type;
-            p.DownloadDisplayName = text;
+            var window = new NotificationWindow();
+            window.Type = type;
+            window.DownloadDisplayName = text;
             // Bottom-right of the primary working area, stacked upward by the number of open
             // notices. A working area at Y 0 with height 1040, window height 100 and offset 2 give
             // Y = 740.
-            p.Location = new Point(Screen.PrimaryScreen.WorkingArea.X + Screen.PrimaryScreen.WorkingArea.Width - p.Width,
-                                      Screen.PrimaryScreen.WorkingArea.Y + Screen.PrimaryScreen.WorkingArea.Height - p.Height - (p.Height * PositionOffset));
-            p.Show(MainForm);
-            p.FormClosed += (o, e) => PositionOffset--;
-            p.ShowDownloadPage += (o, e) =>
+            window.Location = new Point(Screen.PrimaryScreen.WorkingArea.X + Screen.PrimaryScreen.WorkingArea.Width - window.Width,
+                                      Screen.PrimaryScreen.WorkingArea.Y + Screen.PrimaryScreen.WorkingArea.Height - window.Height - (window.Height * PositionOffset));
+            window.Show(MainForm);
+            window.FormClosed += (o, e) => PositionOffset--;
+            window.ShowDownloadPage += (o, e) =>
             {
                 MainForm.DisplayForm();
                 MainForm.ChangeCurrentPage(Page.DownloadManager);
@@ -75,32 +75,32 @@ namespace DWLManager.DownloadManager.Presentation
             PositionOffset++;
 
             Timer timer = new Timer();
-            MethodInvoker func = () => { timer.Stop(); p.Close(); };
+            MethodInvoker close = () => { timer.Stop(); window.Close(); };
 
             if (opt.UseFadeIn)
             {
-                int animeTime = 20;
+                int stepTime = 20;
                 double opacity = 0.0;
                 double change = 0.01;
 
-                timer.Interval = animeTime;
+                timer.Interval = stepTime;
 
                 timer.Tick += (o, e) =>
                 {
-                    if (p.IsDisposed)
+                    if (window.IsDisposed)
                     {
                         timer.Stop();
                         return;
                     }
 
                     // While paused, the window stays opaque and the fade does not advance.
-                    if (p.Pause)
+                    if (window.Pause)
                     {
-                        p.Opacity = 1.0;
+                        window.Opacity = 1.0;
                         return;
                     }
 
-                    timer.Interval = animeTime;
+                    timer.Interval = stepTime;
                     opacity += change;
                     if (opacity >= 1)
                     {
@@ -111,17 +111,17 @@ namespace DWLManager.DownloadManager.Presentation
                         timer.Interval = (int)opt.DisplayTime - ANIMATION_TIME;
                     }
                     else if (opacity <= 0) {
-                        func.Invoke();
+                        close.Invoke();
                     }
 
-                    p.Opacity = opacity;
+                    window.Opacity = opacity;
                 };
             }
             else
             {
-                p.Opacity = 1.0;
+                window.Opacity = 1.0;
                 timer.Interval = (int)opt.DisplayTime;
-                timer.Tick += (o, e) => func();
+                timer.Tick += (o, e) => close();
             }
 
             timer.Start();
