@@ -126,7 +126,7 @@ namespace DWLManager.DownloadManager.Presentation
 
             Dictionary<string, string> unique = new Dictionary<string, string>();
             string[] tags;
-            string t;
+            string filterTag;
 
             foreach (IDownloadProcess p in QueueManager.Instance.Query(p => !string.IsNullOrEmpty(p.Properties.GeneralOptions.DownloadTag)))
             {
@@ -144,10 +144,10 @@ namespace DWLManager.DownloadManager.Presentation
                 }
             }
 
-            t = Config.Query<DownloadManagerDisplayOptions>().FilterTag;
+            filterTag = Config.Query<DownloadManagerDisplayOptions>().FilterTag;
             // Clearing the items dropped every check, so the saved filter is applied again. A null
             // filter checks "all".
-            SelectedTags = (t != null ? t.Split(';', ',') : null);
+            SelectedTags = (filterTag != null ? filterTag.Split(';', ',') : null);
         }
 
         /// <summary>
