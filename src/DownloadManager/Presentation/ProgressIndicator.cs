@@ -201,8 +201,7 @@ namespace DWLManager.DownloadManager.Presentation
                     // which becomes a negative one-second span.
                     Int64 sec = this.lastSpeed.HasValue && this.lastSpeed.Value != 0
                         ? (this._contentLength - totalProgress)/this.lastSpeed.Value : -1;
-                    var tick = sec*TICK;
-                    timeLeft = new TimeSpan(tick);
+                    timeLeft = new TimeSpan(sec*TICK);
                 }
 
                 this.ChangeCellValue("TimeLeft", timeLeft.Value);
@@ -274,11 +273,11 @@ namespace DWLManager.DownloadManager.Presentation
             switch ((ProgressAttribute)attribute)
             {
                 case ProgressAttribute.Status:
-                    ChangeStatus(((object)value).DirectCast<DownloadStatus>());
+                    ChangeStatus(value.DirectCast<DownloadStatus>());
                     break;
 
                 case ProgressAttribute.Priority:
-                    ChangePriority(((object)value).DirectCast<DownloadPriority>());
+                    ChangePriority(value.DirectCast<DownloadPriority>());
                     break;
 
                 case ProgressAttribute.DownloadDisplay:
@@ -286,7 +285,7 @@ namespace DWLManager.DownloadManager.Presentation
                     break;
 
                 case ProgressAttribute.Connections:
-                    ChangeConnections(((object)value).DirectCast<int>());
+                    ChangeConnections(value.DirectCast<int>());
                     break;
             }
         }
@@ -419,13 +418,13 @@ namespace DWLManager.DownloadManager.Presentation
         /// <summary>
         /// To change download priority.
         /// </summary>
-        /// <param name="priorEnum">New priority of download.</param>
-        public void ChangePriority(DownloadPriority priorEnum)
+        /// <param name="priority">New priority of download.</param>
+        public void ChangePriority(DownloadPriority priority)
         {
             SafeInvoke(() =>
             {
                 var iconCell = ((DataGridViewIconCell<String>)this.item.Cells["Url"]);
-                switch ((DownloadPriority)priorEnum)
+                switch (priority)
                 {
                     case DownloadPriority.Low:
                         iconCell.SmallImage = this.imageListSmall.Images["low"];
