@@ -328,13 +328,12 @@ namespace DWLManager.DownloadManager.Presentation
             if (Uri.TryCreate(link, UriKind.Absolute, out linkUri))
             {
                 String display = linkUri.ToString();
-                Int32 index = -1;
                 if (linkUri.LocalPath.Length > 1)
                 {
                     String tester = String.Empty;
                     display = linkUri.LocalPath.LastIndexOf("/") == -1 ?
                         linkUri.LocalPath :
-                        ((tester = linkUri.LocalPath.Substring(index = (linkUri.LocalPath.LastIndexOf("/") + 1))).Length > 1 ?
+                        ((tester = linkUri.LocalPath.Substring(linkUri.LocalPath.LastIndexOf("/") + 1)).Length > 1 ?
                         tester :
                         linkUri.LocalPath);
                 }
@@ -380,9 +379,6 @@ namespace DWLManager.DownloadManager.Presentation
                 // still refers to the removed entry until the final selection switches it.
                 this._downloads.Remove(CurrentDownload);
 
-                Uri rememberUrl = downs[0].Url;
-                Credentials rememberCreds = downs[0].Credentials;
-                downs[0].Url = rememberUrl;
                 this._downloads.AddRange(downs);
 
                 this.BuildLinkList();
