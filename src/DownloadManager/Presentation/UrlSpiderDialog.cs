@@ -175,14 +175,14 @@ namespace DWLManager.DownloadManager.Presentation
         // Copy the selected links to the clipboard.
         private void copyButton_Click(object sender, EventArgs e)
         {
-            StringBuilder br = new StringBuilder();
+            StringBuilder links = new StringBuilder();
             // Every list item is a Uri; each goes on its own line, including the last.
             foreach (Uri url in linkListBox.CheckedItems)
             {
-                br.AppendLine(url.ToString());
+                links.AppendLine(url.ToString());
             }
 
-            Clipboard.SetText(br.ToString());
+            Clipboard.SetText(links.ToString());
             this.Close();
         }
 
