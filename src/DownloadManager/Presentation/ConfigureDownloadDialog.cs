@@ -229,8 +229,8 @@ namespace DWLManager.DownloadManager.Presentation
                         // stored option and is the default of a value type, such as 0 or false.
                         // Every other editor takes the host's value. DownloadPath is never taken
                         // from the host.
-                        Boolean compare = e.Value != null && e.Value.Equals(val) && IsEmpty(e.RelatedProperty.PropertyType, val);
-                        if (!compare)
+                        Boolean keepsValue = e.Value != null && e.Value.Equals(val) && IsEmpty(e.RelatedProperty.PropertyType, val);
+                        if (!keepsValue)
                         {
                             e.Value = e.RelatedProperty.GetValue(hostOptions, null);
                         }
