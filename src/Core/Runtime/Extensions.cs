@@ -73,10 +73,5 @@ namespace DWLManager.Core.Runtime
             {
             }
         }
-
-        public static T DirectCast<T>(this object value)
-        {
-            return (T)value;
-        }
     }
 }

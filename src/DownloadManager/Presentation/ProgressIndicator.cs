@@ -273,11 +273,11 @@ namespace DWLManager.DownloadManager.Presentation
             switch ((ProgressAttribute)attribute)
             {
                 case ProgressAttribute.Status:
-                    ChangeStatus(value.DirectCast<DownloadStatus>());
+                    ChangeStatus((DownloadStatus)(object)value);
                     break;
 
                 case ProgressAttribute.Priority:
-                    ChangePriority(value.DirectCast<DownloadPriority>());
+                    ChangePriority((DownloadPriority)(object)value);
                     break;
 
                 case ProgressAttribute.DownloadDisplay:
@@ -285,7 +285,7 @@ namespace DWLManager.DownloadManager.Presentation
                     break;
 
                 case ProgressAttribute.Connections:
-                    ChangeConnections(value.DirectCast<int>());
+                    ChangeConnections((int)(object)value);
                     break;
             }
         }
