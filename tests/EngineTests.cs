@@ -12,6 +12,10 @@ using DWLManager.DownloadManager.Network.ObjectModel;
 using DWLManager.DownloadManager.Network.Protocols.Http;
 using Xunit;
 
+// Each application domain a test starts writes the settings store on its own, and two domains
+// writing it at once meet a sharing violation, so no two tests overlap.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DWLManager.Tests
 {
     /// <summary>
