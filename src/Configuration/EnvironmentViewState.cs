@@ -153,11 +153,13 @@ namespace DWLManager.Configuration
                 column.DisplayIndex = ((index = ApplicationRegistry.GetValue<int>(string.Format("{0}.{1}.DisplayIndex", key, column.Name), column.DisplayIndex)) < gridView.Columns.Count) ? index : column.DisplayIndex;
             }
 
-            var sortedColumn = ApplicationRegistry.GetValue<string>(string.Format("{0}.SortedColumn", key), null);
-            if (sortedColumn != null && gridView.Columns.Cast<DataGridViewColumn>().Any((c) => c.Name == sortedColumn))
+            var sortedName = ApplicationRegistry.GetValue<string>(string.Format("{0}.SortedColumn", key), null);
+            // A stored column that the grid no longer has is skipped.
+            var sortedColumn = gridView.Columns.Cast<DataGridViewColumn>().FirstOrDefault((c) => c.Name == sortedName);
+            if (sortedColumn != null)
             {
                 gridView.Sort(
-                    gridView.Columns.Cast<DataGridViewColumn>().First((c) => c.Name == sortedColumn),
+                    sortedColumn,
                     (ListSortDirection)(ApplicationRegistry.GetValue<int>(string.Format("{0}.SortOrder", key), 1) - 1));
             }
         }
