@@ -261,12 +261,8 @@ namespace DWLManager.Configuration
                 return path;
 
             StringBuilder encoded = new StringBuilder(path.ToLower());
-            // Special folders are replaced in descending enum order. The order decides which name
-            // wins when one folder path contains another.
-            List<int> folders = new List<int>((int[])Enum.GetValues(typeof(Environment.SpecialFolder)));
-            folders.Sort((x, y) => y - x);
 
-            foreach (int folder in folders)
+            foreach (int folder in SpecialFoldersDescending())
             {
                 string folderName = ((Environment.SpecialFolder)folder).ToString();
                 string folderPath = Environment.GetFolderPath((Environment.SpecialFolder)folder).ToLower();
@@ -287,9 +283,9 @@ namespace DWLManager.Configuration
 
             StringBuilder decoded = new StringBuilder(path);
 
-            // Names are expanded in the descending order encoding used, so a name such as
+            // Names are expanded in the order encoding used, so a name such as
             // CommonApplicationData goes before the ApplicationData it contains.
-            foreach (int folder in ((int[])Enum.GetValues(typeof(Environment.SpecialFolder))).OrderByDescending(n => n))
+            foreach (int folder in SpecialFoldersDescending())
             {
                 string folderName = ((Environment.SpecialFolder)folder).ToString();
                 // Expansion lower-cases the folder path. This matches the lower-cased form that
@@ -298,6 +294,15 @@ namespace DWLManager.Configuration
             }
 
             return decoded.ToString();
+        }
+
+        /// <summary>
+        /// Special folders in descending enum order, in which encoding replaces them and decoding
+        /// expands them. The order decides which name wins when one folder path contains another.
+        /// </summary>
+        private static IEnumerable<int> SpecialFoldersDescending()
+        {
+            return ((int[])Enum.GetValues(typeof(Environment.SpecialFolder))).OrderByDescending(n => n);
         }
         #endregion
 
