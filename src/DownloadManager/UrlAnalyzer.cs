@@ -53,10 +53,8 @@ namespace DWLManager.DownloadManager
                 for (int i = 0; i < lines.Length; i++)
                 {
                     string text = lines[i];
-                    var accepted = true;
-
                     Uri uri;
-                    accepted = Uri.TryCreate(text, UriKind.Absolute, out uri);
+                    var accepted = Uri.TryCreate(text, UriKind.Absolute, out uri);
 
                     // A line that is not a URL still yields a download with a null Url unless the
                     // pasted flag is set. lastText keeps the last such line and returns it as InputValue.
