@@ -214,8 +214,9 @@ namespace DWLManager.Tests
                     Guid key = Download(page, server.Url("/slow.bin"));
                     WaitUntil(() => panels() > 0 || Ended(key));
                     int running = panels();
-                    WaitUntil(() => Ended(key));
-                    Application.DoEvents();
+                    // The panel is taken off on the window's thread only after the status has
+                    // changed, so the wait covers both.
+                    WaitUntil(() => Ended(key) && panels() == 0);
                     Remove(key);
                     return running + " " + panels();
                 }
